@@ -1,0 +1,9 @@
+using UnityEngine;
+using SnakeVsColors.Runtime.Component.SnakeComponents;
+
+namespace SnakeVsColors.Runtime.Components.CollisionComponents
+{
+    public class BlockSnakeMovement : CollisionElement
+    {
+    }
+}

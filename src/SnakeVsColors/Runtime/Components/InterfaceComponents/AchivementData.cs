@@ -1,0 +1,14 @@
+using System;
+using UnityEngine.Purchasing;
+
+namespace SnakeVsColors.Runtime.Components.InterfaceComponents
+{
+	[System.Serializable]
+	public class AchivementData
+	{
+		public string id;
+		public string urlGP;
+		public string urlIOS;
+	
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using UnityEngine.Purchasing;
+
+namespace SnakeVsColors.Runtime.Components.InterfaceComponents
+{
+	[System.Serializable]
+	public class InappData
+	{
+		public string id;
+		public string iapIdIOS;
+		public string iapIdGP;
+	}
+}

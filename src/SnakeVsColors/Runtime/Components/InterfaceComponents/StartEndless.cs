@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SnakeVsColors.Runtime.Components.InterfaceComponents
+{
+    public class StartEndless : MonoBehaviour
+    {
+    }
+}
