@@ -55,9 +55,7 @@ namespace UnityEngine
             get
             {
                 if (until < 0)
-                {
                     until = EngineCore.realClock + time;
-                }
                 return EngineCore.realClock < until - EngineCore.Epsilon;
             }
         }

@@ -11,7 +11,6 @@ namespace UnityEngine
     internal sealed class SceneData
     {
         internal string name;
-        internal int buildIndex;
         internal bool loaded;
     }
 
@@ -32,17 +31,16 @@ namespace UnityEngine
         internal static double clock, realClock, fixedClock;
         internal static bool backDown, backPending;
 
+        // Everything is dropped without messages; old references then compare equal to null.
         internal static void Reset()
         {
-            foreach (var g in objects.Concat(EngineHost.prefabs.Values.SelectMany(p => p.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject))))
+            var assets = EngineHost.prefabs.Values.SelectMany(p => p.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject);
+            foreach (var g in objects.Concat(assets))
             {
                 g.destroyed = true;
                 g.components.ForEach(c => c.destroyed = true);
             }
-            foreach (var asset in Resources.loaded.Values)
-            {
-                asset.destroyed = true;
-            }
+            Resources.loaded.Values.ToList().ForEach(o => o.destroyed = true);
             Resources.loaded.Clear();
             objects.Clear();
             scenes.Clear();
@@ -54,7 +52,7 @@ namespace UnityEngine
             prefabDepth = frame = 0;
             clock = realClock = fixedClock = 0;
             backDown = backPending = false;
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = 0f;
+            Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.timeScale = 1f;
             Input.multiTouchEnabled = true;
             Application.targetFrameRate = -1;
@@ -67,14 +65,9 @@ namespace UnityEngine
             get
             {
                 if (prefabDepth > 0)
-                {
                     return null;
-                }
                 if (building == null && active == null)
-                {
-                    active = new SceneData { name = "Untitled", buildIndex = -1, loaded = true };
-                    scenes.Add(active);
-                }
+                    scenes.Add(active = new SceneData { name = "Untitled", loaded = true });
                 return building ?? active;
             }
         }
@@ -84,66 +77,52 @@ namespace UnityEngine
         internal static string CheckTag(string tag)
         {
             if (Array.IndexOf(BuiltInTags, tag) < 0 && !EngineHost.tags.Contains(tag))
-            {
                 throw new UnityException("Tag: " + tag + " is not defined.");
-            }
             return tag;
-        }
-
-        internal static void Report(Exception e)
-        {
-            Debug.LogError((e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).ToString());
         }
 
         // Messages are found by name, private ones of base classes included.
         internal static MethodInfo Method(Type type, string name)
         {
             if (methods.TryGetValue((type, name), out var m))
-            {
                 return m;
-            }
             for (var t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
-            }
             return methods[(type, name)] = m;
         }
 
-        internal static void Invoke(MonoBehaviour b, MethodInfo m, object arg)
+        // Like Unity, an exception in a script is logged and the engine goes on.
+        internal static void Safe(Action action)
         {
             try
             {
-                m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
+                action();
             }
             catch (Exception e)
             {
-                Report(e);
+                Debug.LogError((e is TargetInvocationException ? e.InnerException : e).ToString());
             }
         }
+
+        internal static void Invoke(MonoBehaviour b, MethodInfo m, object arg) => Safe(() => m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg }));
 
         static void Call(MonoBehaviour b, string name, object arg = null)
         {
             var m = Method(b.GetType(), name);
             if (m != null)
-            {
                 Invoke(b, m, arg);
-            }
         }
 
-        // Awake (once) then OnEnable, per component, for components active in the hierarchy.
+        // Awake (once) then OnEnable, per component, for those active in the hierarchy; none while a scene is built.
         static void Wake(IEnumerable<MonoBehaviour> list)
         {
             if (building != null)
-            {
                 return;
-            }
             foreach (var b in list.ToArray())
             {
                 if (b.destroyed || !b.go.activeInHierarchy || !Live(b.go))
-                {
                     continue;
-                }
                 if (!b.awoken)
                 {
                     b.awoken = true;
@@ -157,8 +136,6 @@ namespace UnityEngine
             }
         }
 
-        static List<Component> Hierarchy(GameObject g) => g.GetComponentsInChildren<Component>(true).ToList();
-
         static void Disable(MonoBehaviour b)
         {
             StopCoroutines(b);
@@ -169,39 +146,24 @@ namespace UnityEngine
             }
         }
 
+        // After SetActive or a new parent: the whole hierarchy has its new state before any message.
         internal static void ActiveChanged(GameObject g, bool was)
         {
             if (!Live(g) || was == g.activeInHierarchy)
-            {
                 return;
-            }
             var list = g.GetComponentsInChildren<MonoBehaviour>(was);
             if (was)
-            {
                 list.ToList().ForEach(Disable);
-            }
             else
-            {
                 Wake(list);
-            }
         }
 
         internal static void EnabledChanged(Behaviour behaviour)
         {
-            if (!(behaviour is MonoBehaviour b) || !b.awoken || !b.go.activeInHierarchy || !Live(b.go))
-            {
+            if (!(behaviour is MonoBehaviour b) || !b.awoken || !b.go.activeInHierarchy || !Live(b.go) || b.on == b.onEnabled)
                 return;
-            }
-            if (b.on && !b.onEnabled)
-            {
-                b.onEnabled = true;
-                Call(b, "OnEnable");
-            }
-            else if (!b.on && b.onEnabled)
-            {
-                b.onEnabled = false;
-                Call(b, "OnDisable");
-            }
+            b.onEnabled = b.on;
+            Call(b, b.on ? "OnEnable" : "OnDisable");
         }
 
         internal static void Added(Component c)
@@ -215,11 +177,8 @@ namespace UnityEngine
 
         internal static void Register(List<GameObject> made)
         {
-            var root = made[0];
-            if (root.Scn == null)
-            {
+            if (made[0].Scn == null)
                 return;
-            }
             objects.AddRange(made);
             var list = made.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
             behaviours.AddRange(list);
@@ -229,37 +188,28 @@ namespace UnityEngine
         internal static void Destroy(Object obj, float t)
         {
             var g = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (obj == null)
-            {
-                return;
-            }
             if (g != null && g.Scn == null)
-            {
                 Debug.LogError("Destroying assets is not permitted to avoid data loss.");
-                return;
-            }
-            doomed.Add((obj, clock + t));
+            else if (obj != null)
+                doomed.Add((obj, clock + t));
         }
 
+        // OnDisable then OnDestroy (for those that had Awake) on the object, its components and children.
         static void DestroyNow(Object obj)
         {
             if (obj == null || obj is Transform)
-            {
                 return;
-            }
             if (!(obj is Component) && !(obj is GameObject))
             {
                 obj.destroyed = true;
                 return;
             }
             var g = obj as GameObject;
-            var list = g != null ? Hierarchy(g) : new List<Component> { (Component)obj };
+            var list = g != null ? g.GetComponentsInChildren<Component>(true).ToList() : new List<Component> { (Component)obj };
             var scripts = list.OfType<MonoBehaviour>().ToList();
             scripts.ForEach(Disable);
             foreach (var b in scripts.Where(b => b.awoken && !b.destroyed))
-            {
                 Call(b, "OnDestroy");
-            }
             if (g != null)
             {
                 g.tr._parent?.children.Remove(g.tr);
@@ -267,9 +217,7 @@ namespace UnityEngine
                 objects.RemoveAll(x => x.destroyed);
             }
             else
-            {
                 list[0].go.components.Remove(list[0]);
-            }
             list.ForEach(c => c.destroyed = true);
             behaviours.RemoveAll(b => b.destroyed);
         }
@@ -278,15 +226,11 @@ namespace UnityEngine
         {
             var g = target as GameObject ?? (target as Component)?.gameObject;
             if (g == null || g.Scn == null)
-            {
                 return;
-            }
             if (g.tr._parent != null)
-            {
                 Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
-                return;
-            }
-            g.scene = ddol ?? (ddol = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, loaded = true });
+            else
+                g.scene = ddol ?? (ddol = new SceneData { name = "DontDestroyOnLoad", loaded = true });
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -325,23 +269,19 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Report(e);
+                    Debug.LogError(e.ToString());
                     Finish(co);
                     return;
                 }
                 if (co.done)
-                {
                     return;
-                }
                 if (!more)
                 {
                     co.stack.Pop();
-                    if (co.stack.Count == 0)
-                    {
-                        Finish(co);
-                        return;
-                    }
-                    continue;
+                    if (co.stack.Count > 0)
+                        continue;
+                    Finish(co);
+                    return;
                 }
                 co.frame = frame;
                 co.until = double.MinValue;
@@ -350,14 +290,12 @@ namespace UnityEngine
                     case WaitForSeconds w:
                         co.until = clock + w.seconds;
                         return;
-                    case Coroutine c:
-                        if (c.done)
-                        {
-                            continue;
-                        }
+                    case Coroutine c when !c.done:
                         co.waitingOn = c;
                         c.waiters.Add(co);
                         return;
+                    case Coroutine _:
+                        continue;
                     case IEnumerator nested:
                         co.stack.Push(nested);
                         continue;
@@ -371,7 +309,7 @@ namespace UnityEngine
         {
             co.done = true;
             routines.Remove(co);
-            foreach (var w in co.waiters.ToArray())
+            foreach (var w in co.waiters)
             {
                 w.waitingOn = null;
                 Step(w);
@@ -381,36 +319,18 @@ namespace UnityEngine
 
         static bool Runnable(MonoBehaviour b) => !b.destroyed && b.awoken && b.on && b.go.activeInHierarchy && Live(b.go);
 
-        static void Starts()
-        {
-            foreach (var b in behaviours.ToArray())
-            {
-                if (!b.started && Runnable(b))
-                {
-                    b.started = true;
-                    Call(b, "Start");
-                }
-            }
-        }
-
+        // Start runs before a script's first update message; with no message, only the Starts run.
         static void Each(string message)
         {
             foreach (var b in behaviours.ToArray())
             {
-                if (!Runnable(b))
-                {
-                    continue;
-                }
-                if (!b.started)
+                if (Runnable(b) && !b.started)
                 {
                     b.started = true;
                     Call(b, "Start");
-                    if (!Runnable(b))
-                    {
-                        continue;
-                    }
                 }
-                Call(b, message);
+                if (message != null && Runnable(b))
+                    Call(b, message);
             }
         }
 
@@ -419,9 +339,7 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray())
             {
                 if (!b.destroyed && b.awoken && b.go.activeInHierarchy && Live(b.go))
-                {
                     Call(b, message, arg);
-                }
             }
         }
 
@@ -432,10 +350,9 @@ namespace UnityEngine
             Time.deltaTime = Frame * Time.timeScale;
             realClock += Frame;
             clock += Time.deltaTime;
-            Time.time = (float)clock;
             backDown = backPending;
             backPending = false;
-            Starts();
+            Each(null);
             while (fixedClock + Time.fixedDeltaTime <= clock + Epsilon)
             {
                 fixedClock += Time.fixedDeltaTime;
@@ -449,9 +366,7 @@ namespace UnityEngine
             foreach (var co in routines.ToArray())
             {
                 if (!co.done && co.waitingOn == null && co.frame < frame && co.until <= clock + Epsilon)
-                {
                     Step(co);
-                }
             }
             Each("LateUpdate");
             for (var due = doomed.FindAll(d => d.due <= clock + Epsilon); due.Count > 0; due = doomed.FindAll(d => d.due <= clock + Epsilon))
@@ -466,13 +381,12 @@ namespace UnityEngine
         internal static void QueueLoad(string name, LoadSceneMode mode)
         {
             if (EngineHost.Builder(name) == null)
-            {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-                return;
-            }
-            loads.Add((name, mode));
+            else
+                loads.Add((name, mode));
         }
 
+        // Single unloads every scene but DontDestroyOnLoad; the builder's objects get Awake/OnEnable after it returns, then sceneLoaded.
         internal static void ApplyLoads()
         {
             var now = loads.ToList();
@@ -485,7 +399,7 @@ namespace UnityEngine
                     scenes.Clear();
                     active = null;
                 }
-                var scene = new SceneData { name = name, buildIndex = EngineHost.buildList.IndexOf(name) };
+                var scene = new SceneData { name = name };
                 scenes.Add(scene);
                 building = scene;
                 try
@@ -499,14 +413,7 @@ namespace UnityEngine
                 scene.loaded = true;
                 active = active ?? scene;
                 Wake(behaviours.Where(b => !b.awoken));
-                try
-                {
-                    SceneManager.Raise(scene, mode);
-                }
-                catch (Exception e)
-                {
-                    Report(e);
-                }
+                Safe(() => SceneManager.Raise(scene, mode));
             }
         }
     }

@@ -66,9 +66,7 @@ namespace UnityEngine
         internal static Action Builder(string name)
         {
             if (scenes.TryGetValue(name, out var build))
-            {
                 return build;
-            }
             var set = sceneSets.FirstOrDefault(s => s.matches(name));
             return set.build == null ? null : () => set.build(name);
         }
@@ -77,9 +75,7 @@ namespace UnityEngine
         internal static GameObject Prefab(string path)
         {
             if (prefabs.TryGetValue(path, out var prefab) || !prefabBuilders.TryGetValue(path, out var build))
-            {
                 return prefab;
-            }
             EngineCore.prefabDepth++;
             try
             {
@@ -102,9 +98,7 @@ namespace UnityEngine
         public static void RunSeconds(float seconds)
         {
             for (int i = (int)Math.Round(seconds * 60f); i > 0 && !quit; i--)
-            {
                 EngineCore.RunFrame();
-            }
         }
 
         public static void PressBack() => EngineCore.backPending = true;
@@ -137,27 +131,14 @@ namespace UnityEngine
         static void Send<T>(GameObject target, PointerEventData data, Action<T, PointerEventData> send)
         {
             if (target == null || !target.activeInHierarchy)
-            {
                 return;
-            }
             for (var t = target.transform; t != null; t = t.parent)
             {
                 var handlers = t.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
                 foreach (var h in handlers)
-                {
-                    try
-                    {
-                        send(h, data);
-                    }
-                    catch (Exception e)
-                    {
-                        EngineCore.Report(e);
-                    }
-                }
+                    EngineCore.Safe(() => send(h, data));
                 if (handlers.Length > 0)
-                {
                     return;
-                }
             }
         }
 
@@ -165,16 +146,7 @@ namespace UnityEngine
         {
             var button = target != null ? target.GetComponent<UI.Button>() : null;
             if (button != null && button.isActiveAndEnabled)
-            {
-                try
-                {
-                    button.onClick.Invoke();
-                }
-                catch (Exception e)
-                {
-                    EngineCore.Report(e);
-                }
-            }
+                EngineCore.Safe(button.onClick.Invoke);
         }
     }
 }

@@ -27,9 +27,7 @@ namespace UnityEngine
         internal bool active = true;
         internal string _tag = "Untagged";
 
-        internal GameObject()
-        {
-        }
+        internal GameObject() { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -38,13 +36,9 @@ namespace UnityEngine
             this.components.Add(tr);
             scene = EngineCore.Target;
             if (scene != null)
-            {
                 EngineCore.objects.Add(this);
-            }
             foreach (var type in components)
-            {
                 AddComponent(type);
-            }
         }
 
         // The scene of the hierarchy's root; null for prefab assets.
@@ -56,11 +50,7 @@ namespace UnityEngine
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (tr._parent == null || tr._parent.gameObject.activeInHierarchy);
 
-        public string tag
-        {
-            get => _tag;
-            set => _tag = EngineCore.CheckTag(value);
-        }
+        public string tag { get => _tag; set => _tag = EngineCore.CheckTag(value); }
 
         public void SetActive(bool value)
         {
@@ -80,9 +70,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             if (componentType == typeof(RectTransform))
-            {
                 return tr as RectTransform ?? new RectTransform().Replace(tr);
-            }
             var c = (Component)Serial.New(componentType);
             c.go = this;
             components.Add(c);
@@ -107,14 +95,10 @@ namespace UnityEngine
         static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
         {
             if (!includeInactive && !g.activeInHierarchy)
-            {
                 return;
-            }
             list.AddRange(g.components.OfType<T>());
             foreach (var child in g.tr.children)
-            {
                 Collect(child.gameObject, includeInactive, list);
-            }
         }
 
         public T GetComponentInParent<T>()
@@ -123,32 +107,18 @@ namespace UnityEngine
             {
                 var c = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent<T>() : default;
                 if (c != null)
-                {
                     return c;
-                }
             }
             return default;
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool found = false;
-            if (activeInHierarchy)
-            {
-                foreach (var m in components.OfType<MonoBehaviour>().ToArray())
-                {
-                    var method = EngineCore.Method(m.GetType(), methodName);
-                    if (method != null && !m.destroyed)
-                    {
-                        found = true;
-                        EngineCore.Invoke(m, method, value);
-                    }
-                }
-            }
-            if (!found && options == SendMessageOptions.RequireReceiver)
-            {
+            var receivers = activeInHierarchy ? components.OfType<MonoBehaviour>().Where(m => EngineCore.Method(m.GetType(), methodName) != null).ToArray() : new MonoBehaviour[0];
+            foreach (var m in receivers.Where(m => !m.destroyed))
+                EngineCore.Invoke(m, EngineCore.Method(m.GetType(), methodName), value);
+            if (receivers.Length == 0 && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
         }
     }
 
@@ -160,7 +130,6 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go.tr;
-        public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -178,11 +147,8 @@ namespace UnityEngine
             get => on;
             set
             {
-                if (on != value)
-                {
-                    on = value;
-                    EngineCore.EnabledChanged(this);
-                }
+                on = value;
+                EngineCore.EnabledChanged(this);
             }
         }
 

@@ -35,9 +35,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             if (original == null)
-            {
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            }
             return (T)Serial.Clone(original, parent, worldPositionStays);
         }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime => 0.02f;
-        public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;
     }
 
@@ -70,9 +69,7 @@ namespace UnityEngine
         {
             int i = Array.IndexOf(BuiltIn, layerName);
             if (i >= 0 || layerName == null)
-            {
                 return i;
-            }
             i = EngineHost.layers.IndexOf(layerName);
             return i < 0 ? -1 : 8 + i;
         }
@@ -83,30 +80,16 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         static string file;
-        static bool dirty;
 
-        static PlayerPrefs()
-        {
-            Load();
-            AppDomain.CurrentDomain.ProcessExit += (s, e) =>
-            {
-                if (dirty)
-                {
-                    Save();
-                }
-            };
-        }
+        static PlayerPrefs() => Load();
 
         internal static void Load()
         {
             file = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
             file = string.IsNullOrEmpty(file) ? "playerprefs.json" : file;
             values.Clear();
-            dirty = false;
             if (!File.Exists(file))
-            {
                 return;
-            }
             foreach (var p in JObject.Parse(File.ReadAllText(file)).Properties())
             {
                 values[p.Name] = p.Value.Type == JTokenType.Integer ? (int)p.Value
@@ -118,32 +101,19 @@ namespace UnityEngine
         {
             var json = new JObject();
             foreach (var pair in values)
-            {
                 json[pair.Key] = JToken.FromObject(pair.Value);
-            }
             File.WriteAllText(file, json.ToString());
-            dirty = false;
-        }
-
-        static void Set(string key, object value)
-        {
-            values[key] = value;
-            dirty = true;
         }
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static void SetFloat(string key, float value) => values[key] = value;
+        public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
 
-        public static void DeleteAll()
-        {
-            values.Clear();
-            dirty = true;
-        }
+        public static void DeleteAll() => values.Clear();
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -7,13 +7,8 @@ namespace UnityEngine
     {
         public bool orthographic;
         public float orthographicSize = 5f;
-        private float fixedAspect;
 
-        public float aspect
-        {
-            get => fixedAspect > 0f ? fixedAspect : Screen.width / (float)Screen.height;
-            set => fixedAspect = value;
-        }
+        public float aspect => Screen.width / (float)Screen.height;
     }
 
     public class Renderer : Component

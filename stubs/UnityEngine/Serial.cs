@@ -37,18 +37,12 @@ namespace UnityEngine
         static bool Storable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
-            {
                 return true;
-            }
             var element = t.IsArray && t.GetArrayRank() == 1 ? t.GetElementType() : IsList(t) ? t.GetGenericArguments()[0] : null;
             if (element != null)
-            {
                 return !element.IsArray && !IsList(element) && Storable(element);
-            }
             if (t.IsArray || t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t) || Framework(t))
-            {
                 return false;
-            }
             return t.IsValueType && t.Assembly == Stubs || t.IsDefined(typeof(SerializableAttribute), false);
         }
 
@@ -58,9 +52,7 @@ namespace UnityEngine
         {
             var cache = clone ? copied : serialized;
             if (cache.TryGetValue(type, out var fields))
-            {
                 return fields;
-            }
             var list = new List<FieldInfo>();
             for (var t = type; t != null && Array.IndexOf(Bases, t) < 0; t = t.BaseType)
             {
@@ -79,81 +71,56 @@ namespace UnityEngine
         // Serialized strings, lists, arrays and [Serializable] classes are never null in Unity.
         internal static void Fill(object o, int depth = 0)
         {
+            if (depth >= MaxDepth)
+                return;
             foreach (var f in Fields(o.GetType(), false))
             {
                 var t = f.FieldType;
                 var v = f.GetValue(o);
-                if (v == null)
-                {
-                    if (!Nested(t) && t != typeof(string) || depth >= MaxDepth)
-                    {
-                        continue;
-                    }
-                    v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : New(t);
-                    f.SetValue(o, v);
-                }
+                if (v == null && (Nested(t) || t == typeof(string)))
+                    f.SetValue(o, v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : New(t));
                 if (v is IList list)
                 {
                     for (int i = 0; i < list.Count; i++)
                     {
                         var e = list[i];
-                        if (e != null && Nested(e.GetType()) && depth < MaxDepth)
+                        if (e != null && Nested(e.GetType()))
                         {
                             Fill(e, depth + 1);
                             list[i] = e;
                         }
                     }
                 }
-                else if (Nested(t) && depth < MaxDepth)
+                else if (v != null && Nested(t))
                 {
                     Fill(v, depth + 1);
                     if (t.IsValueType)
-                    {
                         f.SetValue(o, v);
-                    }
                 }
             }
         }
 
         static object Copy(object v, Dictionary<Object, Object> map, int depth)
         {
-            switch (v)
+            if (v is IList l)
             {
-                case null:
-                    return null;
-                case Object o:
-                    return map.TryGetValue(o, out var copy) ? copy : o;
-                case string _:
-                    return v;
-                case Array a:
+                var r = v is Array a ? Array.CreateInstance(a.GetType().GetElementType(), a.Length) : (IList)Activator.CreateInstance(v.GetType());
+                for (int i = 0; i < l.Count; i++)
                 {
-                    var r = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++)
-                    {
-                        r.SetValue(Copy(a.GetValue(i), map, depth), i);
-                    }
-                    return r;
+                    if (v is Array)
+                        r[i] = Copy(l[i], map, depth);
+                    else
+                        r.Add(Copy(l[i], map, depth));
                 }
-                case IList l:
-                {
-                    var r = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (var e in l)
-                    {
-                        r.Add(Copy(e, map, depth));
-                    }
-                    return r;
-                }
+                return r;
             }
-            var t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum)
-            {
+            if (v is Object o)
+                return map.TryGetValue(o, out var copy) ? copy : o;
+            if (v == null || !Nested(v.GetType()))
                 return v;
-            }
             if (depth >= MaxDepth)
-            {
-                return t.IsValueType ? v : null;
-            }
-            var n = t.IsValueType ? v : New(t);
+                return v.GetType().IsValueType ? v : null;
+            var n = v.GetType().IsValueType ? v : New(v.GetType());
             CopyFields(v, n, map, depth + 1);
             return n;
         }
@@ -161,9 +128,7 @@ namespace UnityEngine
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
         {
             foreach (var f in Fields(from.GetType(), true))
-            {
                 f.SetValue(to, Copy(f.GetValue(from), map, depth));
-            }
         }
 
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
@@ -189,9 +154,7 @@ namespace UnityEngine
                     CopyFields(c, n, map, 0);
                     n.hideFlags = c.hideFlags;
                     if (c is Behaviour b)
-                    {
                         ((Behaviour)n).on = b.on;
-                    }
                     Fill(n);
                 }
             }
@@ -280,22 +243,14 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             if (typeof(T).IsAssignableFrom(typeof(GameObject)))
-            {
                 return EngineHost.Prefab(path) as T;
-            }
             if (!typeof(ScriptableObject).IsAssignableFrom(typeof(T)))
-            {
                 return null;
-            }
             if (loaded.TryGetValue(path, out var asset))
-            {
                 return asset as T;
-            }
             var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
             if (!File.Exists(file))
-            {
                 return null;
-            }
             var obj = (T)Serial.New(typeof(T));
             obj.name = Path.GetFileName(path);
             Serial.Fill(obj);

@@ -68,9 +68,7 @@ namespace UnityEngine
         internal void Attach(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, _parent))
-            {
                 return;
-            }
             var scene = gameObject.Scn;
             Vector3 wp = position, ws = lossyScale;
             Quaternion wr = rotation;
@@ -78,9 +76,7 @@ namespace UnityEngine
             _parent = p;
             p?.children.Add(this);
             if (p == null)
-            {
                 gameObject.scene = scene;
-            }
             if (worldPositionStays)
             {
                 position = wp;
@@ -98,13 +94,9 @@ namespace UnityEngine
         {
             var q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self)
-            {
                 lr = lr * q;
-            }
             else
-            {
                 rotation = q * rotation;
-            }
         }
     }
 
@@ -148,13 +140,9 @@ namespace UnityEngine
             _parent = old._parent;
             children = old.children;
             if (_parent != null)
-            {
                 _parent.children[_parent.children.IndexOf(old)] = this;
-            }
             foreach (var child in children)
-            {
                 child._parent = this;
-            }
             go.components[go.components.IndexOf(old)] = this;
             go.tr = this;
             old.destroyed = true;

@@ -148,7 +148,7 @@ namespace SnakeVsColors.Logging
 
         private static Dictionary<string, object> AddSegmentInfo(this Dictionary<string, object> data)
         {
-            if (Driver.Type == LevelDriver.EnvironmentType.Level)
+            if (Driver.Type == Runtime.Enums.LevelType.Finite)
             {
                 data["segmentName"] = Driver.CurrentSegment.name.Replace("(Clone)", string.Empty);
                 data["segmentNumber"] = Driver.SegmentIndex + 1;
@@ -166,7 +166,7 @@ namespace SnakeVsColors.Logging
         
         private static Dictionary<string, object> AddSegmentName(this Dictionary<string, object> data)
         {
-            if (Driver.Type == LevelDriver.EnvironmentType.Level)
+            if (Driver.Type == Runtime.Enums.LevelType.Finite)
             {
                 data["segmentName"] = Driver.CurrentSegment.name.Replace("(Clone)", string.Empty);
                 return data;
@@ -181,7 +181,7 @@ namespace SnakeVsColors.Logging
 
         private static Dictionary<string, object> AddMissionStartType(this Dictionary<string, object> data)
         {
-            data["missionStartedType"] = Driver.StartType == LevelDriver.RestartType.Restart ? "new" : "revive";
+            data["missionStartedType"] = Driver.StartType == Runtime.Enums.MissionStartType.New ? "new" : "revive";
 
             return data;
         }
@@ -195,17 +195,17 @@ namespace SnakeVsColors.Logging
 
         private static Dictionary<string, object> AddMissionInfo(this Dictionary<string, object> data)
         {
-            var id = Driver.Type == LevelDriver.EnvironmentType.Level ?
+            var id = Driver.Type == Runtime.Enums.LevelType.Finite ?
                 LevelMap.Instance.LevelIndex + 1 :
                 EndlessRunCounter.GetRunCount();
 
-            var name = Driver.Type == LevelDriver.EnvironmentType.Level ?
+            var name = Driver.Type == Runtime.Enums.LevelType.Finite ?
                 LevelMap.Instance.LevelIndex + 1 :
                 EndlessRunCounter.GetNewCount();
 
             data["missionID"] = id.ToString();
             data["missionName"] = name.ToString();
-            data["missionType"] = Driver.Type == LevelDriver.EnvironmentType.Level ? "levels" : "endless";
+            data["missionType"] = Driver.Type == Runtime.Enums.LevelType.Finite ? "levels" : "endless";
             data["totalSegmentNumber"] = RunStatistics.GetSegmentCount();
 
             AddLevelScoreXP(data);

@@ -20,9 +20,7 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             foreach (var call in calls.ToArray())
-            {
                 call();
-            }
         }
     }
 
@@ -38,9 +36,7 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             foreach (var call in calls.ToArray())
-            {
                 call(arg0);
-            }
         }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
 
         public string name => data?.name;
-        public int buildIndex => data?.buildIndex ?? -1;
     }
 
     public static class SceneManager

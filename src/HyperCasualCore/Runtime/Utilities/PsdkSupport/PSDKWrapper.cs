@@ -5,7 +5,6 @@ using HyperCasualCore.Runtime.Utilities;
 using RSG;
 using SnakeVsColors.Runtime.Components.InterfaceComponents;
 using SnakeVsColors.Runtime.Utilities.GameUtilities;
-using TabTale;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
 using UnityEngine.SceneManagement;

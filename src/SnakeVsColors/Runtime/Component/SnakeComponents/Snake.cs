@@ -11,7 +11,6 @@ using SnakeVsColors.Runtime.Enums;
 using SnakeVsColors.Runtime.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Scripting;
 using TouchArea = HyperCasualCore.Runtime.Components.InputComponents.TouchArea;
 
 namespace SnakeVsColors.Runtime.Component.SnakeComponents

@@ -4,7 +4,9 @@ namespace SnakeVsColors.Runtime.Components.CollisionComponents
     using System.Collections;
     using HyperCasualCore.Runtime.Data;
     using HyperCasualCore.Runtime.Extensions;
+    using HyperCasualCore.Runtime.Extensions.TransformExtensions;
     using HyperCasualCore.Runtime.Utilities;
+    using EntityUtilities = HyperCasualCore.Runtime.Utilities.EntityUtilities;
     using SnakeVsColors.Runtime.Component.SnakeComponents;
     using SnakeVsColors.Runtime.Data;
     using UnityEngine;

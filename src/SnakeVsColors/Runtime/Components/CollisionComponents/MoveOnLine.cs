@@ -5,7 +5,10 @@ namespace SnakeVsColors.Runtime.Components.CollisionComponents
     using SnakeVsColors.Runtime.Component.SnakeComponents;
     using SnakeVsColors.Runtime.Data;
     using HyperCasualCore.Runtime.Extensions;
+    using HyperCasualCore.Runtime.Extensions.ComponentExtensions;
+    using HyperCasualCore.Runtime.Extensions.TransformExtensions;
     using HyperCasualCore.Runtime.Utilities;
+    using EntityUtilities = HyperCasualCore.Runtime.Utilities.EntityUtilities;
     using UnityEngine;
 
     public class MoveOnLine : CollisionElement

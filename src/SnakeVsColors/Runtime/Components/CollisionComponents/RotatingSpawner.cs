@@ -5,6 +5,7 @@ namespace SnakeVsColors.Runtime.Components.CollisionComponents
     using SnakeVsColors.Runtime.Component.SnakeComponents;
     using SnakeVsColors.Runtime.Data;
     using SnakeVsColors.Runtime.Utilities;
+    using MathUtilities = SnakeVsColors.Runtime.Utilities.MathUtilities;
     using UnityEngine;
 
     public class RotatingSpawner : CollisionElement

@@ -4,6 +4,7 @@ namespace SnakeVsColors.Runtime.Components.CollisionComponents
     using SnakeVsColors.Runtime.Component.SnakeComponents;
     using SnakeVsColors.Runtime.Data;
     using HyperCasualCore.Runtime.Extensions;
+    using HyperCasualCore.Runtime.Extensions.ObjectExtensions;
     using UnityEngine;
 
     public class ScoreReporter : MonoBehaviour

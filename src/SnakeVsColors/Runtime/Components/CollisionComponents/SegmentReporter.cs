@@ -8,6 +8,7 @@ namespace SnakeVsColors.Runtime.Components.CollisionComponents
     using SnakeVsColors.Runtime.Components.SystemComponents;
     using SnakeVsColors.Runtime.Enums;
     using HyperCasualCore.Runtime.Extensions;
+    using HyperCasualCore.Runtime.Extensions.ObjectExtensions;
     using UnityEngine;
 
     public class SegmentReporter : MonoBehaviour

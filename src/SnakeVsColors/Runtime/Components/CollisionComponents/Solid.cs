@@ -4,6 +4,8 @@ namespace SnakeVsColors.Runtime.Components.CollisionComponents
     using SnakeVsColors.Runtime.Data;
     using SnakeVsColors.Runtime.Enums;
     using HyperCasualCore.Runtime.Extensions;
+    using HyperCasualCore.Runtime.Extensions.ComponentExtensions;
+    using HyperCasualCore.Runtime.Extensions.EntityExtensions;
     using UnityEngine;
 
     public class Solid : CollisionElement

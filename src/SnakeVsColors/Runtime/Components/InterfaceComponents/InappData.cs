@@ -1,5 +1,4 @@
 using System;
-using UnityEngine.Purchasing;
 
 namespace SnakeVsColors.Runtime.Components.InterfaceComponents
 {

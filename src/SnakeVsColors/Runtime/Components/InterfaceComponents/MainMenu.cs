@@ -131,6 +131,7 @@ namespace SnakeVsColors.Runtime.Components.InterfaceComponents
             StartEndless.Pressed += LoadEndless;
 
             PSDKWrapper.NoInternetEvent += PsdkWrapperOnNoInternetEvent;
+            LoadMainMenuDebug.Perform();
         }
 
         private void PsdkWrapperOnNoInternetEvent()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
+using SnakeVsColors.Runtime.Components.SystemComponents;
 
 namespace SnakeVsColors.Runtime.Components.InterfaceComponents
 {

@@ -1,4 +1,4 @@
-using HyperCasualCore.Runtime.Extensions.ComponentExtensions.ComponentSetExtensions;
+using HyperCasualCore.Runtime.Extensions.ComponentExtensions;
 using SnakeVsColors.Runtime.Components.SystemComponents;
 using SnakeVsColors.Runtime.Data;
 using SnakeVsColors.Runtime.Enums;

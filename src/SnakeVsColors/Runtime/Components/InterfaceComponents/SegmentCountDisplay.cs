@@ -1,4 +1,3 @@
-using HyperCasualCore.Runtime.Extensions.ComponentExtensions.ComponentDataExtensions;
 using SnakeVsColors.Runtime.Components.SystemComponents;
 using UnityEngine;
 using UnityEngine.UI;

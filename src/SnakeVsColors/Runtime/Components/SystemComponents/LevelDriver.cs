@@ -2,7 +2,6 @@ using HyperCasualCore.Logging;
 using HyperCasualCore.Runtime.Extensions.ComponentExtensions;
 using HyperCasualCore.Runtime.Extensions.TransformExtensions;
 using HyperCasualCore.Runtime.Utilities.PsdkSupport;
-using RENTEDOR.Runtime.Utilities;
 using SnakeVsColors.Logging;
 using SnakeVsColors.Runtime.Component.SnakeComponents;
 using SnakeVsColors.Runtime.Components.CameraComponents;
@@ -20,7 +19,6 @@ using UnityEngine.SceneManagement;
 using System;
 using SnakeVsColors.Runtime.Components.CollisionComponents;
 using SnakeVsColors.Runtime.Components.InterfaceComponents;
-using WelvaRo.Generic;
 
 namespace SnakeVsColors.Runtime.Components.SystemComponents
 {
@@ -188,7 +186,7 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
 			var component = root.GetComponentInChildren<Snake>();
 
 			component.Invulnerable = component.Invulnerable
-				|| SnakePhysicsEditor.Invulnerable == HyperCasualCore.Runtime.Enums.BooleanFlag.True;
+				|| SnakePhysicsEditor.Invulnerable == HyperCasualCore.Runtime.Enums.BooleanFlag.ON;
 		}
 
 		private void GenerateLayout()

@@ -1,4 +1,5 @@
 using System;
+using HyperCasualCore.Runtime.Utilities;
 using HyperCasualCore.Runtime.Utilities.PsdkSupport;
 using SnakeVsColors.Logging;
 using SnakeVsColors.Runtime.Data;

@@ -1,0 +1,8 @@
+namespace HyperCasualCore.Runtime.Enums
+{
+    public enum ObjectSpace
+    {
+        Local,
+        Global
+    }
+}

@@ -1,0 +1,10 @@
+namespace SnakeVsColors.Runtime.Enums
+{
+    public enum ColorStateType
+    {
+        White,
+        Red,
+        Green,
+        Blue
+    }
+}

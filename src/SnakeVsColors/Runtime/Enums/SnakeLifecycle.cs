@@ -1,0 +1,9 @@
+namespace SnakeVsColors.Runtime.Enums
+{
+    public enum SnakeLifecycle
+    {
+        Alive,
+        Dead,
+        Sleeping
+    }
+}

@@ -1,0 +1,8 @@
+namespace SnakeVsColors.Runtime.Enums
+{
+    public enum SpawnerRandomType
+    {
+        PerSpawner,
+        PerParticle
+    }
+}

@@ -1,0 +1,9 @@
+namespace SnakeVsColors.Runtime.Enums
+{
+    public enum SpeedType
+    {
+        Normal,
+        Fast,
+        Slow
+    }
+}
