@@ -406,6 +406,7 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
 		{
 			RunStatistics.SaveCurrentRunState();
 			SendDeltaEvent.missionCompleted();
+			RunStatistics.RemoveRunStarted();
 			LevelMap.Instance.IncrementLevelIndex();
 
 			yield return new WaitForSeconds(0.2f);
@@ -443,6 +444,7 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
 			{
 				SendDeltaEvent.missionAbandoned();
 				LoadMainMenu.Perform();
+				RunStatistics.RemoveRunStarted();
 
 			}
 			
