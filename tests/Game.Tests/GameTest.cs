@@ -84,6 +84,21 @@ namespace Game.Tests
             EngineHost.RunFrame();
         }
 
+        // Drags on the touch area by dx pixels: +360 keeps the snake at x = 3, clear of the example levels' killers.
+        protected static void Steer(float dx)
+        {
+            var area = Find("TouchArea");
+            var at = new Vector2(540f, 960f);
+            EngineHost.PointerDown(area, at);
+            EngineHost.RunFrame();
+            EngineHost.Drag(area, at + new Vector2(dx, 0f), new Vector2(dx, 0f));
+            EngineHost.RunFrame();
+            EngineHost.PointerUp(area, at);
+            EngineHost.RunFrame();
+        }
+
+        protected static string Text(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
+
         protected static void Back()
         {
             EngineHost.PressBack();

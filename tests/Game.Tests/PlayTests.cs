@@ -18,15 +18,6 @@ namespace Game.Tests
 {
     public class PlayTests : GameTest
     {
-        private static void Drag(float dx)
-        {
-            var area = Find("TouchArea");
-            EngineHost.PointerDown(area, new Vector2(540f, 960f));
-            EngineHost.Drag(area, new Vector2(540f + dx, 960f), new Vector2(dx, 0f));
-            EngineHost.PointerUp(area, new Vector2(540f + dx, 960f));
-            EngineHost.RunFrame();
-        }
-
         private static void Type(string name, string text)
         {
             var field = Find(name).GetComponent<InputField>();
@@ -34,8 +25,6 @@ namespace Game.Tests
             field.onEndEdit.Invoke(text);
             EngineHost.RunFrame();
         }
-
-        private static string Text(string name) => Find(name).GetComponent<Text>().text;
 
         private static Snake SpawnSnake()
         {
@@ -65,9 +54,9 @@ namespace Game.Tests
             Assert.Equal(SpeedType.Normal, snake.Speed);
             Assert.Equal(5f, snake.VerticalSpeed);
 
-            Drag(5000f);
+            Steer(5000f);
             Assert.Equal(4.5f, snake.NextPositionX, 3);
-            Drag(-180f);
+            Steer(-180f);
             Run(1f);
             Assert.Equal(3f, snake.transform.position.x, 1);
 
@@ -90,7 +79,7 @@ namespace Game.Tests
             Launch();
             Tap("Endless");
             Run(2f);
-            Drag(360f);
+            Steer(360f);
             Run(4f);
             var manager = LevelDriver.Instance.GetComponent<BatchManager>();
             var early = ScoreManager.Instance.RunScore;
@@ -119,7 +108,7 @@ namespace Game.Tests
             var pusher = manager.Segments.Last().Target.GetComponentInChildren<DirectionalPush>();
             var x = pusher.transform.position.x;
             Assert.Empty(Object.FindObjectsOfType<PathMovement>());
-            Drag(360f);
+            Steer(360f);
 
             Run(6f);
             Assert.Equal(RigidbodyType2D.Dynamic, pusher.GetComponent<Rigidbody2D>().bodyType);
@@ -135,7 +124,9 @@ namespace Game.Tests
                 Run(0.5f);
                 var rocks = Object.FindObjectsOfType<TimedAutoDeactivate>();
                 seen += rocks.Length;
-                Assert.All(rocks, r => Assert.True(r.transform.position.y > Snake.Instance.Head.position.y - 6f));
+                var fallen = rocks.Where(r => r.transform.position.y < Snake.Instance.Head.position.y - RigidbodySpawner.StopDistance).ToList();
+                EngineHost.RunFrame();
+                Assert.All(fallen, r => Assert.True(r == null));
             }
             Assert.True(seen > 0);
         }

@@ -25,21 +25,6 @@ namespace Game.Tests
             Assert.True(done(), "timed out");
         }
 
-        // Drags on the touch area by dx pixels: +360 keeps the snake at x = 3, clear of the killers.
-        private static void Steer(float dx)
-        {
-            var area = Find("TouchArea");
-            var at = new Vector2(540f, 960f);
-            EngineHost.PointerDown(area, at);
-            EngineHost.RunFrame();
-            EngineHost.Drag(area, at + new Vector2(dx, 0f), new Vector2(dx, 0f));
-            EngineHost.RunFrame();
-            EngineHost.PointerUp(area, at);
-            EngineHost.RunFrame();
-        }
-
-        private static string Text(string name) => Find(name).GetComponent<Text>().text;
-
         // Level-01, not steered: the snake dies in the first middle segment and the revive offer opens.
         private void DieInLevelOne()
         {

@@ -99,7 +99,7 @@ namespace Game.Tests
             Assert.Equal("revive", Events("rvWatched").Single()["rvType"]);
             Assert.Equal(new[] { "new", "new", "revive" }, Events("missionStarted").Select(e => e["missionStartedType"]));
 
-            EngineHost.Drag(Find("TouchArea"), new Vector2(540f, 960f), new Vector2(360f, 0f));
+            Steer(360f);
             Run(20f);
             Assert.Equal("End-Segment", Events("missionCompleted").Single()["segmentName"]);
         }
