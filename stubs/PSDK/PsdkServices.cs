@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace TabTale.Plugins.PSDK
 {
-    // Interstitials, rewarded video and banners; one ad is on screen at a time and closes on the next frame.
+    // Interstitials, rewarded video and banners; an ad closes on the next frame, and one shown over it takes its place.
     internal class PsdkAds : IPsdkLocationManagerService, IPsdkRewardedAds, IPsdkBanners, IPsdkAppLifeCycleManager
     {
         private long lastDelivery;
@@ -56,10 +56,6 @@ namespace TabTale.Plugins.PSDK
         // A null location is the rewarded video.
         private long Open(string location)
         {
-            if (showing != 0)
-            {
-                Close(false);
-            }
             showing = ++lastDelivery;
             showingLocation = location;
             PsdkUtils.Print(location == null ? "rewarded video shown" : "interstitial shown at " + location);
