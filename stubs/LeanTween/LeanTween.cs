@@ -11,7 +11,6 @@ public class LTDescr
     internal float time;
     internal float elapsed;
     internal bool ignoreTimeScale;
-    internal bool bound;
     internal GameObject owner;
     internal Action<float> onUpdate;
 
@@ -30,7 +29,7 @@ public class LTDescr
     // Advances one frame; true when the tween is over (reached `to`, or its object was destroyed).
     internal bool Step()
     {
-        if (bound && owner == null)
+        if (owner is object && owner == null)
         {
             return true;
         }
@@ -87,7 +86,7 @@ public static class LeanTween
             UnityEngine.Object.DontDestroyOnLoad(go);
             runner = go.AddComponent<LeanTweenRunner>();
         }
-        LTDescr tween = new LTDescr { from = from, to = to, time = time, owner = owner, bound = owner is object };
+        LTDescr tween = new LTDescr { from = from, to = to, time = time, owner = owner };
         runner.tweens.Add(tween);
         return tween;
     }

@@ -24,7 +24,7 @@ namespace UnityEngine
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<(Object obj, double due)> doomed = new List<(Object, double)>();
         static readonly List<(string name, LoadSceneMode mode)> loads = new List<(string, LoadSceneMode)>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), Action<MonoBehaviour, object>> methods = new Dictionary<(Type, string), Action<MonoBehaviour, object>>();
         static readonly string[] BuiltInTags = { "Untagged", "Respawn", "Finish", "EditorOnly", "MainCamera", "Player", "GameController" };
         static SceneData active, ddol, building;
         internal static int prefabDepth, frame;
@@ -72,7 +72,10 @@ namespace UnityEngine
             }
         }
 
-        internal static bool Live(GameObject g) => !g.destroyed && g.Scn != null && g.Scn.loaded;
+        internal static bool Live(GameObject g) => !g.destroyed && g.Scn?.loaded == true;
+
+        // Active in the hierarchy of a loaded scene: what gets messages and what Find* see.
+        internal static bool InPlay(GameObject g) => g.activeInHierarchy && Live(g);
 
         internal static string CheckTag(string tag)
         {
@@ -81,15 +84,18 @@ namespace UnityEngine
             return tag;
         }
 
-        // Messages are found by name, private ones of base classes included.
-        internal static MethodInfo Method(Type type, string name)
+        // Messages are found by name, private ones of base classes included; looked up once per script type.
+        static Action<MonoBehaviour, object> Method(Type type, string name)
         {
-            if (methods.TryGetValue((type, name), out var m))
-                return m;
+            if (methods.TryGetValue((type, name), out var call))
+                return call;
+            MethodInfo m = null;
             for (var t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
-            return methods[(type, name)] = m;
+            if (m != null)
+                call = m.GetParameters().Length == 0 ? (b, arg) => m.Invoke(b, null) : (b, arg) => m.Invoke(b, new[] { arg });
+            return methods[(type, name)] = call;
         }
 
         // Like Unity, an exception in a script is logged and the engine goes on.
@@ -105,13 +111,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(MonoBehaviour b, MethodInfo m, object arg) => Safe(() => m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg }));
-
-        static void Call(MonoBehaviour b, string name, object arg = null)
+        internal static void Call(MonoBehaviour b, string name, object arg = null)
         {
-            var m = Method(b.GetType(), name);
-            if (m != null)
-                Invoke(b, m, arg);
+            var call = Method(b.GetType(), name);
+            if (call != null)
+                Safe(() => call(b, arg));
         }
 
         // Awake (once) then OnEnable, per component, for those active in the hierarchy; none while a scene is built.
@@ -121,7 +125,7 @@ namespace UnityEngine
                 return;
             foreach (var b in list.ToArray())
             {
-                if (b.destroyed || !b.go.activeInHierarchy || !Live(b.go))
+                if (b.destroyed || !InPlay(b.go))
                     continue;
                 if (!b.awoken)
                 {
@@ -160,7 +164,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour behaviour)
         {
-            if (!(behaviour is MonoBehaviour b) || !b.awoken || !b.go.activeInHierarchy || !Live(b.go) || b.on == b.onEnabled)
+            if (!(behaviour is MonoBehaviour b) || !b.awoken || !InPlay(b.go) || b.on == b.onEnabled)
                 return;
             b.onEnabled = b.on;
             Call(b, b.on ? "OnEnable" : "OnDisable");
@@ -317,7 +321,7 @@ namespace UnityEngine
             co.waiters.Clear();
         }
 
-        static bool Runnable(MonoBehaviour b) => !b.destroyed && b.awoken && b.on && b.go.activeInHierarchy && Live(b.go);
+        static bool Runnable(MonoBehaviour b) => !b.destroyed && b.awoken && b.on && InPlay(b.go);
 
         // Start runs before a script's first update message; with no message, only the Starts run.
         static void Each(string message)
@@ -338,7 +342,7 @@ namespace UnityEngine
         {
             foreach (var b in behaviours.ToArray())
             {
-                if (!b.destroyed && b.awoken && b.go.activeInHierarchy && Live(b.go))
+                if (!b.destroyed && b.awoken && InPlay(b.go))
                     Call(b, message, arg);
             }
         }
@@ -369,9 +373,10 @@ namespace UnityEngine
                     Step(co);
             }
             Each("LateUpdate");
-            for (var due = doomed.FindAll(d => d.due <= clock + Epsilon); due.Count > 0; due = doomed.FindAll(d => d.due <= clock + Epsilon))
+            bool Due((Object obj, double due) d) => d.due <= clock + Epsilon;
+            for (var due = doomed.FindAll(Due); due.Count > 0; due = doomed.FindAll(Due))
             {
-                doomed.RemoveAll(d => d.due <= clock + Epsilon);
+                doomed.RemoveAll(Due);
                 due.ForEach(d => DestroyNow(d.obj));
             }
             ApplyLoads();

@@ -116,7 +116,7 @@ namespace UnityEngine
         }
 
         public static GameObject FindActive(string name) =>
-            EngineCore.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy && EngineCore.Live(g));
+            EngineCore.objects.FirstOrDefault(g => g.name == name && EngineCore.InPlay(g));
 
         public static void PointerDown(GameObject target, Vector2 screenPos) =>
             Send<IPointerDownHandler>(target, new PointerEventData { position = screenPos }, (h, d) => h.OnPointerDown(d));

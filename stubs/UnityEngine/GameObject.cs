@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
         DontRequireReceiver = 1
     }
 
@@ -62,7 +61,7 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag)
         {
             EngineCore.CheckTag(tag);
-            return EngineCore.objects.FirstOrDefault(g => g._tag == tag && g.activeInHierarchy && EngineCore.Live(g));
+            return EngineCore.objects.FirstOrDefault(g => g._tag == tag && EngineCore.InPlay(g));
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -114,11 +113,13 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            var receivers = activeInHierarchy ? components.OfType<MonoBehaviour>().Where(m => EngineCore.Method(m.GetType(), methodName) != null).ToArray() : new MonoBehaviour[0];
-            foreach (var m in receivers.Where(m => !m.destroyed))
-                EngineCore.Invoke(m, EngineCore.Method(m.GetType(), methodName), value);
-            if (receivers.Length == 0 && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!activeInHierarchy)
+                return;
+            foreach (var m in components.OfType<MonoBehaviour>().ToArray())
+            {
+                if (!m.destroyed)
+                    EngineCore.Call(m, methodName, value);
+            }
         }
     }
 

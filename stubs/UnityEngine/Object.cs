@@ -46,6 +46,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            EngineCore.objects.Where(g => g.activeInHierarchy && EngineCore.Live(g)).SelectMany(g => g.components).OfType<T>().ToArray();
+            EngineCore.objects.Where(EngineCore.InPlay).SelectMany(g => g.components).OfType<T>().ToArray();
     }
 }

@@ -8,13 +8,11 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
+        Kinematic = 1
     }
 
     public enum ForceMode2D
     {
-        Force = 0,
         Impulse = 1
     }
 
@@ -28,7 +26,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         private Vector2? moveTarget;
-        private Vector2 force;
 
         public bool isKinematic
         {
@@ -47,36 +44,27 @@ namespace UnityEngine
             moveTarget = target;
         }
 
-        public void AddForce(Vector2 value, ForceMode2D mode = ForceMode2D.Force)
+        // An impulse changes a dynamic body's velocity at once.
+        public void AddForce(Vector2 value, ForceMode2D mode)
         {
-            if (bodyType != RigidbodyType2D.Dynamic)
-            {
-                return;
-            }
-            if (mode == ForceMode2D.Impulse)
+            if (bodyType == RigidbodyType2D.Dynamic)
             {
                 velocity += value / mass;
             }
-            else
-            {
-                force += value;
-            }
         }
 
-        // Dynamic: gravity, forces, drag, velocity. Kinematic: its velocity only, as Unity. MovePosition wins for that step.
+        // Dynamic: gravity, drag, velocity. Kinematic: its velocity only, as Unity. MovePosition wins for that step.
         internal void Step(float dt, Vector2 gravity)
         {
             var target = moveTarget;
-            var pushed = force;
             moveTarget = null;
-            force = new Vector2(0f, 0f);
-            if (!simulated || bodyType == RigidbodyType2D.Static)
+            if (!simulated)
             {
                 return;
             }
             if (target == null && bodyType == RigidbodyType2D.Dynamic)
             {
-                velocity += (gravity * gravityScale + pushed / mass) * dt;
+                velocity += gravity * gravityScale * dt;
                 velocity *= 1f / (1f + dt * drag);
             }
             position = target ?? position + velocity * dt;
@@ -102,17 +90,6 @@ namespace UnityEngine
         public bool isTrigger;
 
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
-
-        public Bounds bounds
-        {
-            get
-            {
-                var s = World();
-                var ex = s.Half.x * Math.Abs(s.U.x) + s.Half.y * Math.Abs(s.V.x) + s.Radius;
-                var ey = s.Half.x * Math.Abs(s.U.y) + s.Half.y * Math.Abs(s.V.y) + s.Radius;
-                return new Bounds(new Vector3(s.Center.x, s.Center.y, transform.position.z), new Vector3(2f * ex, 2f * ey, 0f));
-            }
-        }
 
         internal abstract Shape World();
 
@@ -207,7 +184,7 @@ namespace UnityEngine
                 if (collider.isActiveAndEnabled && (body == null || body.simulated))
                 {
                     colliders.Add(collider);
-                    bodies.Add(body != null && body.bodyType != RigidbodyType2D.Static ? body : null);
+                    bodies.Add(body);
                     shapes.Add(collider.World());
                 }
             }

@@ -196,16 +196,7 @@ namespace UnityEngine
 
         sealed class Resolver : DefaultContractResolver
         {
-            protected override List<MemberInfo> GetSerializableMembers(Type t)
-            {
-                var list = new List<MemberInfo>(Fields(t, false));
-                if (t.Assembly == Stubs && !t.IsValueType)
-                {
-                    list.AddRange(t.GetProperties(BindingFlags.Instance | BindingFlags.Public)
-                        .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.DeclaringType != typeof(Object)));
-                }
-                return list;
-            }
+            protected override List<MemberInfo> GetSerializableMembers(Type t) => new List<MemberInfo>(Fields(t, false));
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
@@ -253,7 +244,6 @@ namespace UnityEngine
                 return null;
             var obj = (T)Serial.New(typeof(T));
             obj.name = Path.GetFileName(path);
-            Serial.Fill(obj);
             JsonUtility.FromJsonOverwrite(File.ReadAllText(file), obj);
             loaded[path] = obj;
             return obj;
