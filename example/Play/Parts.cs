@@ -1,3 +1,4 @@
+using HyperCasualCore.Runtime.Utilities.EntityUtilities;
 using SnakeVsColors.Runtime.Components.CollisionComponents;
 using SnakeVsColors.Runtime.Components.InterfaceComponents;
 using SnakeVsColors.Runtime.Enums;
@@ -12,11 +13,7 @@ namespace Play
     {
         public static GameObject Obj(string name, Transform parent = null, float x = 0f, float y = 0f)
         {
-            var entity = new GameObject(name);
-            if (parent != null)
-            {
-                entity.transform.parent = parent;
-            }
+            var entity = GenerateEntity.Perform(name, parent);
             entity.transform.localPosition = new Vector3(x, y, 0f);
             return entity;
         }
@@ -47,12 +44,11 @@ namespace Play
             return field;
         }
 
-        // A block of w x h units with a sprite and a box collider, turned by angle degrees.
-        public static GameObject Block(string name, Transform parent, float x, float y, float w, float h, float angle = 0f)
+        // A block of w x h units with a sprite and a box collider.
+        public static GameObject Block(string name, Transform parent, float x, float y, float w, float h)
         {
             var block = Obj(name, parent, x, y);
             block.transform.localScale = new Vector3(w, h, 1f);
-            block.transform.localEulerAngles = new Vector3(0f, 0f, angle);
             block.AddComponent<SpriteRenderer>();
             block.AddComponent<BoxCollider2D>();
             return block;
@@ -65,12 +61,17 @@ namespace Play
             return solid;
         }
 
-        // A colour switch band across the whole width.
+        // A trigger band across the whole width.
+        public static GameObject Band(string name, Transform parent, float y)
+        {
+            var band = Block(name, parent, 0f, y, 12f, 1f);
+            band.GetComponent<BoxCollider2D>().isTrigger = true;
+            return band;
+        }
+
         public static ColorChange Switch(string name, Transform parent, ColorStateType colour, SpeedType speed, float y)
         {
-            var block = Block(name, parent, 0f, y, 12f, 1f);
-            block.GetComponent<BoxCollider2D>().isTrigger = true;
-            var change = block.AddComponent<ColorChange>();
+            var change = Band(name, parent, y).AddComponent<ColorChange>();
             change.Target = colour;
             change.Speed = speed;
             return change;

@@ -13,7 +13,7 @@ namespace Play
             var root = new GameObject("DefaultPlayer");
             var rig = Parts.Obj("Rig", root.transform).AddComponent<PullSnake>();
 
-            var view = Parts.Obj("Camera", rig.transform, 0f, 4f);
+            var view = Parts.Obj("Camera", rig.transform);
             view.transform.localPosition = new Vector3(0f, 4f, -10f);
             view.tag = "PlayerCamera";
             var camera = view.AddComponent<Camera>();

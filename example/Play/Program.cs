@@ -93,7 +93,7 @@ namespace Play
             return target;
         }
 
-        private static void Tap(GameObject target)
+        public static void Tap(GameObject target)
         {
             EngineHost.PointerDown(target, Centre);
             Frames(1);
@@ -130,7 +130,7 @@ namespace Play
             Frames(1);
         }
 
-        private static void Type(GameObject target, string text)
+        public static void Type(GameObject target, string text)
         {
             var field = target.GetComponent<InputField>();
             if (field == null)

@@ -9,11 +9,9 @@ using SnakeVsColors.Runtime.Components.CameraComponents;
 using SnakeVsColors.Runtime.Components.InterfaceComponents;
 using SnakeVsColors.Runtime.Components.SystemComponents;
 using SnakeVsColors.Runtime.Enums;
-using SnakeVsColors.Runtime.Utilities.GameUtilities;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -108,15 +106,13 @@ namespace Game.Tests
         [Fact]
         public void EndlessDriverStartsTheSnakeFastAndBackGoesToTheMenu()
         {
-            InitializeCommonData.Perform();
             Add<TouchArea>("TouchArea");
-            var root = Object.Instantiate(Resources.Load<GameObject>("Players/DefaultPlayer"));
-            root.GetComponentInChildren<PullSnake>().enabled = false;
+            var snake = SpawnSnake();
+            snake.transform.parent.GetComponentInChildren<PullSnake>().enabled = false;
             var change = Parts.Switch("Switch", null, ColorStateType.Red, SpeedType.Normal, 30f);
             Add<EndlessDriver>("Driver");
 
             Run(0.5f);
-            var snake = root.GetComponentInChildren<Snake>();
             Assert.Equal(SpeedType.Fast, snake.Speed);
             Assert.Equal(7.5f, snake.VerticalSpeed);
             Assert.Equal(LayerMask.NameToLayer("Obstacle"), change.gameObject.layer);

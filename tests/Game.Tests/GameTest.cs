@@ -5,8 +5,10 @@ using System.Linq;
 using System.Reflection;
 using Play;
 using SnakeVsColors.Runtime.Component.SnakeComponents;
+using SnakeVsColors.Runtime.Utilities.GameUtilities;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -74,14 +76,15 @@ namespace Game.Tests
             return found;
         }
 
-        protected static void Tap(string name)
+        protected static void Tap(string name) => Program.Tap(Find(name));
+
+        protected static void Type(string name, string text) => Program.Type(Find(name), text);
+
+        // A live player built from the example's prefab, with the game's data loaded.
+        protected static Snake SpawnSnake()
         {
-            var target = Find(name);
-            EngineHost.PointerDown(target, new Vector2(540f, 960f));
-            EngineHost.RunFrame();
-            EngineHost.PointerUp(target, new Vector2(540f, 960f));
-            EngineHost.Click(target);
-            EngineHost.RunFrame();
+            InitializeCommonData.Perform();
+            return Object.Instantiate(Resources.Load<GameObject>("Players/DefaultPlayer")).GetComponentInChildren<Snake>();
         }
 
         // Drags on the touch area by dx pixels: +360 keeps the snake at x = 3, clear of the example levels' killers.

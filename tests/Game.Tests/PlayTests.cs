@@ -8,7 +8,6 @@ using SnakeVsColors.Runtime.Components.SystemComponents;
 using SnakeVsColors.Runtime.Data;
 using SnakeVsColors.Runtime.Enums;
 using SnakeVsColors.Runtime.Extensions.SegmentExtensions;
-using SnakeVsColors.Runtime.Utilities.GameUtilities;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,25 +17,11 @@ namespace Game.Tests
 {
     public class PlayTests : GameTest
     {
-        private static void Type(string name, string text)
-        {
-            var field = Find(name).GetComponent<InputField>();
-            field.text = text;
-            field.onEndEdit.Invoke(text);
-            EngineHost.RunFrame();
-        }
-
-        private static Snake SpawnSnake()
-        {
-            InitializeCommonData.Perform();
-            return Object.Instantiate(Resources.Load<GameObject>("Players/DefaultPlayer")).GetComponentInChildren<Snake>();
-        }
-
         private static void Touch(Component target, Component other) =>
             target.gameObject.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
 
         [Fact]
-        public void FiniteLevelSteersSwitchesColourAndEndsWithProgressSaved()
+        public void FiniteLevelSteersSwitchesColourAndEndsWithProgressSavedThenNextStartsTheNextLevel()
         {
             Launch();
             Tap("Levels");
@@ -68,9 +53,12 @@ namespace Game.Tests
             Assert.Equal(driver.Segments.Count - 1, driver.SegmentIndex);
             Assert.Equal(1, PlayerPrefs.GetInt("current_level"));
             Assert.Equal(1, PlayerPrefs.GetInt("highest_reached"));
+            Assert.Equal(0, PlayerPrefs.GetInt("in_run"));
             Run(0.5f);
             Assert.True(SceneLoaded("EndLevel-UI"));
             Assert.Equal("Level 1 Complete", Text("LevelComplete"));
+            Tap("Next");
+            Assert.True(SceneLoaded("Level-02"));
         }
 
         [Fact]

@@ -144,22 +144,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CompletingALevelShowsItsNumberAndNextStartsTheNextLevel()
-        {
-            Launch();
-            Tap("Levels");
-            Run(1f);
-            Steer(360f);
-            RunUntil(() => SceneLoaded("EndLevel-UI"), 40f);
-
-            Assert.Equal("Level 1 Complete", Text("LevelComplete"));
-            Assert.Equal(1, PlayerPrefs.GetInt("current_level"));
-            Assert.Equal(0, PlayerPrefs.GetInt("in_run"));
-            Tap("Next");
-            Assert.True(SceneLoaded("Level-02"));
-        }
-
-        [Fact]
         public void AfterTheLastLevelTheIndexWrapsKeepingTheHighestAndNextGoesToTheMenu()
         {
             Launch();

@@ -43,9 +43,7 @@ namespace Play
             var driver = Driver(LevelType.Finite, 4 + (number - 1) / 10);
             StartAndMiddles(driver, colour, Colours[number % 3]);
             var end = Segment("End-Segment", driver, 0f);
-            var finish = Parts.Block("Finish", end, 0f, 8f, 12f, 1f);
-            finish.GetComponent<BoxCollider2D>().isTrigger = true;
-            finish.AddComponent<LevelEnd>();
+            Parts.Band("Finish", end, 8f).AddComponent<LevelEnd>();
         }
 
         private static Transform Driver(LevelType type, int segments)

@@ -10,11 +10,10 @@ namespace HyperCasualCore.Runtime.Components.InputComponents
 
         public PointerEventData CurrentData { get; private set; }
 
-        public bool HasTouch { get; private set; }
+        public bool HasTouch => CurrentData != null;
 
         public void OnPointerDown(PointerEventData data)
         {
-            HasTouch = true;
             CurrentData = data;
             Events.Touched.Send(new TouchPointerArgs(data));
         }
@@ -27,7 +26,6 @@ namespace HyperCasualCore.Runtime.Components.InputComponents
 
         public void OnPointerUp(PointerEventData data)
         {
-            HasTouch = false;
             CurrentData = null;
             Events.Lifted.Send(new TouchPointerArgs(data));
         }
