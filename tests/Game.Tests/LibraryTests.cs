@@ -52,6 +52,9 @@ namespace Game.Tests
             EngineHost.RunFrame();
             new ApplyVelocity().Perform();
             Assert.Equal(0.05f, velocity.transform.position.x, 4);
+            EngineHost.RunFrame();
+            new ApplyVelocity().Perform();
+            Assert.Equal(0.15f, velocity.transform.position.x, 4);
         }
 
         [Fact]

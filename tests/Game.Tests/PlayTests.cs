@@ -31,6 +31,7 @@ namespace Game.Tests
             var snake = Snake.Instance;
             Assert.StartsWith("Start-Segment", driver.Segments.First().name);
             Assert.StartsWith("End-Segment", driver.Segments.Last().name);
+            Assert.Equal("1/" + driver.Segments.Count, Text("SegmentCount"));
             var y = snake.transform.position.y;
 
             Run(1.5f);
@@ -67,6 +68,7 @@ namespace Game.Tests
             Launch();
             Tap("Endless");
             Run(2f);
+            Assert.Equal("1", Text("SegmentCount"));
             Steer(360f);
             Run(4f);
             var manager = LevelDriver.Instance.GetComponent<BatchManager>();

@@ -158,6 +158,8 @@ namespace Game.Tests
             SceneManager.LoadScene("EndLevel-UI");
             Run(0.1f);
             Assert.Equal("Level 40 Complete", Text("LevelComplete"));
+            Assert.NotNull(EngineHost.FindActive("RateUs"));
+            Assert.Contains("rate us popup impression", Printed);
             Tap("Next");
             Assert.True(SceneLoaded("MainMenu"));
         }
@@ -209,6 +211,20 @@ namespace Game.Tests
             Run(0.1f);
             Back();
             Run(0.1f);
+            Assert.Null(EngineHost.FindActive("RateUs"));
+            Assert.True(SceneLoaded("EndLevel-UI"));
+            Back();
+            Run(0.1f);
+            Assert.True(SceneLoaded("MainMenu"));
+
+            Tap("Levels");
+            RunUntil(() => EngineHost.FindActive("Watch") != null, 20f);
+            Tap("Watch");
+            Tap("Revive");
+            Run(0.5f);
+            Back();
+            Run(0.1f);
+            Assert.Equal(2, Regex.Matches(Printed, "event missionAbandoned").Count);
             Assert.True(SceneLoaded("MainMenu"));
         }
 

@@ -24,7 +24,7 @@ namespace HyperCasualCore.Runtime.Systems
 				// curr (2,0,0) and deltaTime 0.5 give (0.5,0,0).
 				Vector3 value = (prev + curr) * Time.deltaTime * 0.5f;
 
-				velocity.Previous = value;
+				velocity.Previous = curr;
 
 				// Space.World keeps the direction independent of the parent's rotation.
 				velocity.transform.Translate (value, Space.World);

@@ -31,7 +31,7 @@ namespace SnakeVsColors.Runtime.Components.InterfaceComponents
         public void Start()
         {
             StartNextLevel.Pressed += LoadNextScene;
-            RateUsRequest.InEndLevel(rateusHud, LevelMap.Instance.LevelIndex);
+            RateUsRequest.InEndLevel(rateusHud, LevelMap.Instance.LevelIndex == 0 ? LevelMap.Instance.LevelCount : LevelMap.Instance.LevelIndex);
         }
         public void Update()
         {

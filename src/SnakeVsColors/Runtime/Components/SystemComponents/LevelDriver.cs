@@ -122,6 +122,10 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
 			// UI scenes exist before the layout is built.
 			yield return StartCoroutine(LoadUI());
 			GenerateLayout();
+			if (Debug.isDebugBuild)
+			{
+				InitializeSegmentCount();
+			}
 
 			yield return new WaitForSeconds(0.2f);
 			LoadPlayer();
@@ -283,6 +287,7 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
 					case LevelType.Endless: ReviveSnakeInEndlessLevel(); break;
 					default: throw new NotImplementedException("revival in requeted level type is not supported");
 				}
+				reviveHud.gameObject.SetActive(false);
 
 			}
 			else
