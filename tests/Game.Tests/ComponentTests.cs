@@ -43,22 +43,28 @@ namespace Game.Tests
             EngineHost.RunFrame();
             Assert.Equal("Waiting For Touch", touch.Display.text);
             Assert.False(stick.Center.gameObject.activeSelf);
+            EngineHost.PointerUp(area.gameObject, new Vector2(0f, 0f));
+            var lone = Assert.Single(points.Nodes);
+            Assert.Null(lone.Next);
 
             EngineHost.PointerDown(area.gameObject, new Vector2(540f, 960f));
+            Assert.Equal(new Vector3(540f, 960f, 0f), Assert.Single(points.Nodes).Parent.position);
             EngineHost.Drag(area.gameObject, new Vector2(648f, 960f), new Vector2(108f, 0f));
             EngineHost.PointerDown(stick.gameObject, new Vector2(100f, 200f));
             EngineHost.Drag(stick.gameObject, new Vector2(300f, 200f), new Vector2(200f, 0f));
             EngineHost.RunFrame();
             Assert.Contains("Has Touch::True", touch.Display.text);
+            Assert.True(lone.Parent == null);
             Assert.Contains("Position:: 648, 960", touch.Display.text);
             Assert.Contains("Delta:: 0.1, 0", touch.Display.text);
-            Assert.Empty(points.Nodes);
             Assert.True(stick.Center.gameObject.activeSelf && stick.Press.gameObject.activeSelf);
             var line = (Vector3[])typeof(LineRenderer).GetField("m_Positions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(draw.Line);
             Assert.Equal(new Vector3(100f, 200f, 0f), line[0]);
             Assert.Equal(new Vector3(300f, 200f, 0f), line[1]);
 
-            EngineHost.PointerUp(area.gameObject, new Vector2(0f, 0f));
+            EngineHost.PointerUp(area.gameObject, new Vector2(648f, 960f));
+            Assert.Equal(new Vector3(648f, 960f, 0f), points.Nodes[1].Parent.position);
+            Assert.Same(points.Nodes[1].Parent, points.Nodes[0].Next);
             EngineHost.PointerUp(stick.gameObject, new Vector2(0f, 0f));
             Run(2.1f);
             Assert.Equal("Waiting For Touch", touch.Display.text);
@@ -68,6 +74,15 @@ namespace Game.Tests
             EngineHost.Reachability = NetworkReachability.NotReachable;
             Run(2f);
             Assert.Equal("Disconnected", net.Display.text);
+            var checks = 0;
+            listener.StartingCheck.Call((sender, args) => checks++);
+            listener.Interval = 0.5f;
+            listener.enabled = false;
+            Run(2f);
+            Assert.Equal(0, checks);
+            listener.enabled = true;
+            Run(2f);
+            Assert.Equal(4, checks);
             Assert.DoesNotContain("Error", Printed);
         }
 

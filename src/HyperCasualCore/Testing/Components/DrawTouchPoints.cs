@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using HyperCasualCore.Runtime.Components.InputComponents;
 using HyperCasualCore.Runtime.EventData;
+using HyperCasualCore.Runtime.Utilities.EntityUtilities;
 
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -29,12 +30,34 @@ namespace HyperCasualCore.Testing.Components
             Area.Events.Lifted.Call(HandleLifted);
         }
 
+        /// <summary>
+        /// Only the touch-down node, alone in Nodes, is linked to the lift's marker.
+        /// </summary>
         private void HandleLifted(object sender, TouchPointerArgs args)
         {
+            var marker = GenerateEntity.Perform("Touch-Up", transform).transform;
+            marker.position = args.Data.position;
+
+            if (Nodes.Count == 1)
+            {
+                Nodes[0].Next = marker;
+            }
+
+            Nodes.Add(new TransformNode { Parent = marker });
         }
 
         private void HandleTouched(object sender, TouchPointerArgs args)
         {
+            foreach (var node in Nodes)
+            {
+                Destroy(node.Parent.gameObject);
+            }
+
+            Nodes.Clear();
+
+            var marker = GenerateEntity.Perform("Touch-Down", transform).transform;
+            marker.position = args.Data.position;
+            Nodes.Add(new TransformNode { Parent = marker });
         }
 
         /// <summary>

@@ -25,6 +25,11 @@ namespace HyperCasualCore.Runtime.Components.SystemComponents
             StartCoroutine(Check());
         }
 
+        private void OnDisable()
+        {
+            StopAllCoroutines();
+        }
+
         private IEnumerator Check()
         {
             while (true)
