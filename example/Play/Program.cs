@@ -45,6 +45,11 @@ namespace Play
             {
                 Console.WriteLine("(the game called Application.Quit)");
             }
+            else
+            {
+                // A player leaving the app sends it to the background first, as on a device.
+                EngineHost.Pause();
+            }
             PlayerPrefs.Save();
         }
 

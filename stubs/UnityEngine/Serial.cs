@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -222,7 +223,9 @@ namespace UnityEngine
     {
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
-            JsonConvert.PopulateObject(json, objectToOverwrite, Serial.Json);
+            // The whole text is parsed before the object is filled, so a bad text leaves it untouched.
+            var parsed = JToken.Parse(json);
+            JsonSerializer.Create(Serial.Json).Populate(parsed.CreateReader(), objectToOverwrite);
             Serial.Fill(objectToOverwrite);
         }
     }

@@ -134,8 +134,12 @@ namespace Game.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, "{\"shareSubject\": \"Remote subject\"}");
             Assert.Same(Psdk.psdkData, PSDKWrapper.LoadObjFromPSDK(Psdk.psdkData, "t3-remote"));
-            File.Delete(file);
             Assert.Equal("Remote subject", Psdk.psdkData.shareSubject);
+            var leaderboard = Psdk.psdkData.LeaderboardId;
+            File.WriteAllText(file, "{\"LeaderboardId\": \"half_read\", \"reviveSegmentThr");
+            Assert.Same(Psdk.psdkData, PSDKWrapper.LoadObjFromPSDK(Psdk.psdkData, "t3-remote"));
+            File.Delete(file);
+            Assert.Equal(leaderboard, Psdk.psdkData.LeaderboardId);
             foreach (var line in new[] { "banner hidden", "rewarded video closed, watched: True", "purchase of noads failed (unpaid)",
                 "achievement com.example.game.achievement.first_level: 100%", "leaderboard: {leaderboard_high_score=12}",
                 "share \"Can you beat my score?\"", "interstitial shown at moreApps", "breadcrumb boss" })
