@@ -199,12 +199,20 @@ namespace Game.Tests
         [Fact]
         public void BackAbandonsALevelAndLeavesTheEndScreenForTheMenu()
         {
-            Launch();
+            DieInLevelOne();
+            Tap("Watch");
+            Tap("Revive");
+            Run(0.5f);
+            Back();
+            Run(0.1f);
+            Assert.Contains("[PSDK] event missionAbandoned", Printed);
+            Assert.True(SceneLoaded("MainMenu"));
+
             Tap("Levels");
             Run(1f);
             Back();
             Run(0.1f);
-            Assert.Contains("[PSDK] event missionAbandoned", Printed);
+            Assert.Equal(2, Regex.Matches(Printed, "event missionAbandoned").Count);
             Assert.True(SceneLoaded("MainMenu"));
 
             SceneManager.LoadScene("EndLevel-UI");
@@ -215,16 +223,6 @@ namespace Game.Tests
             Assert.True(SceneLoaded("EndLevel-UI"));
             Back();
             Run(0.1f);
-            Assert.True(SceneLoaded("MainMenu"));
-
-            Tap("Levels");
-            RunUntil(() => EngineHost.FindActive("Watch") != null, 20f);
-            Tap("Watch");
-            Tap("Revive");
-            Run(0.5f);
-            Back();
-            Run(0.1f);
-            Assert.Equal(2, Regex.Matches(Printed, "event missionAbandoned").Count);
             Assert.True(SceneLoaded("MainMenu"));
         }
 
