@@ -108,6 +108,9 @@ namespace Game.Tests
         public void PublishingSdkCallsReachTheSdk()
         {
             TTPlayerPrefs.SetInt("RunFails", 5);
+            // Before the SDK is ready, these do nothing.
+            Psdk.RequestShare();
+            Psdk.LogEventRun_Complete("1", 0, 0, false, "");
             Launch();
             Assert.Contains("[PSDK] banner shown", Printed);
             var ad = Psdk.ShowInterstitialFail();

@@ -200,15 +200,25 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
 
         void RemoveListeners()
         {
+            SceneManager.sceneLoaded -= OnSceneLoaded;
+
             // The implicit Unity bool test is false once the event system object is destroyed, for
             // example during shutdown, so no unsubscribe is attempted on it.
             if (psdkEvents)
             {
                 psdkEvents.onPsdkReady -= OnPsdkReady;
                 psdkEvents.onResumeEvent -= OnPsdkResumed;
+                psdkEvents.onLocationLoadedEvent -= PsdkEvents_onLocationLoadedEvent;
+                psdkEvents.onClosedEvent -= PsdkEvents_onClosedEvent;
+                psdkEvents.onShownFailedEvent -= PsdkEvents_onLocationFailedEvent;
+                psdkEvents.pauseGameMusicEvent -= PsdkEvents_pauseGameMusicEvent;
+                psdkEvents.onRewardedAdDidClosedWithResultEvent -= PsdkEvents_onRewardedAdDidClosedWithResultEvent;
                 psdkEvents.onBillingPurchaseRestored -= PsdkEvents_BillingPurchaseRestored;
                 psdkEvents.onBillingPurchased -= PsdkEvents_BillingPurchaseComplete;
                 psdkEvents.onBillingPurchaseRestored -= PsdkEvents_NotifyOnBillingPurchaseRestored;
+                psdkEvents.onBillingInit -= PsdkEvents_BillingInit;
+                psdkEvents.onSocialAuthenticate -= PsdkEvents_OnSocialAuthenticate;
+                psdkEvents.onSocialSignOut -= PsdkEvents_OnSocialSignOut;
             }
         }
 
@@ -677,10 +687,13 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
         {
             // Closes the "run" event opened in LogEventRun, attaching the play time at the end of
             // the run.
-            analyticsService.EndLogEvent("run", new Dictionary<string, string>
-        {
-            {"game_time", GetGameTimeText()}
-        });
+            if (analyticsService != null)
+            {
+                analyticsService.EndLogEvent("run", new Dictionary<string, string>
+            {
+                {"game_time", GetGameTimeText()}
+            });
+            }
         }
 
         public void LogEventPlayed(
@@ -1110,7 +1123,10 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
 
         public void RequestShare()
         {
-            shareService.ShareWithImage(psdkData.shareSubject, psdkData.shareBody, psdkData.AppStoreUrl, psdkData.shareHeader);
+            if (shareService != null)
+            {
+                shareService.ShareWithImage(psdkData.shareSubject, psdkData.shareBody, psdkData.AppStoreUrl, psdkData.shareHeader);
+            }
         }
 
         #endregion
