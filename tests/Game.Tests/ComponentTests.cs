@@ -99,6 +99,8 @@ namespace Game.Tests
 
             var camera = LevelDriver.Instance.SnakeCamera.transform;
             var still = camera.localPosition;
+            // Steps longer than a frame still end the shake after its Duration.
+            camera.GetComponent<CameraShake>().ShakeDelay = 0.1f;
             Assert.NotNull(camera.GetComponent<CameraShake>().TriggerShake());
             Run(0.1f);
             Assert.NotEqual(still, camera.localPosition);

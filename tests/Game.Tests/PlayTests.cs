@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Play;
 using SnakeVsColors.Runtime.Component.SnakeComponents;
 using SnakeVsColors.Runtime.Components.CollisionComponents;
@@ -73,6 +74,12 @@ namespace Game.Tests
             Run(4f);
             var manager = LevelDriver.Instance.GetComponent<BatchManager>();
             var early = ScoreManager.Instance.RunScore;
+            // Disabled and enabled again, the score display listens once.
+            var display = Find("RunScore");
+            display.SetActive(false);
+            display.SetActive(true);
+            var handlers = (Delegate)typeof(ScoreManager).GetField("RunScoreUpdated", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ScoreManager.Instance);
+            Assert.Single(handlers.GetInvocationList());
 
             Run(10f);
             var score = ScoreManager.Instance.RunScore;

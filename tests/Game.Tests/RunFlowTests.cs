@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using HyperCasualCore.Runtime.Utilities.PsdkSupport;
 using SnakeVsColors.Runtime.Component.SnakeComponents;
+using SnakeVsColors.Runtime.Components.CollisionComponents;
 using SnakeVsColors.Runtime.Components.LevelComponents;
 using SnakeVsColors.Runtime.Components.SystemComponents;
 using SnakeVsColors.Runtime.Data;
@@ -73,6 +74,33 @@ namespace Game.Tests
             Assert.True(Snake.Instance.GetComponent<CircleCollider2D>().enabled);
             Assert.Contains("missionStartedType=revive", Printed);
             Assert.True(SceneLoaded("Level-01"));
+        }
+
+        // Endless: killed in the start segment, or unsteered in a later one; the revive rebuilds that segment as the
+        // current one, and a rebuilt start segment, like the first, carries no score reporters.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void EndlessReviveRebuildsTheSegmentTheSnakeDiedIn(bool inStartSegment)
+        {
+            Launch();
+            Tap("Endless");
+            Run(2f);
+            var manager = LevelDriver.Instance.GetComponent<BatchManager>();
+            if (inStartSegment)
+            {
+                PSDKWrapper.Instance.psdkData.reviveSegmentThresholdInEndless = 0;
+                Snake.Instance.Kill(null);
+            }
+            RunUntil(() => EngineHost.FindActive("Watch") != null, 15f);
+            var died = manager.CurrentSegment;
+            Assert.Equal(inStartSegment, died == manager.StartSegment);
+            Tap("Watch");
+            Tap("Revive");
+            RunUntil(() => Snake.Instance.Lifecycle == SnakeLifecycle.Alive, 0.3f);
+
+            Assert.True(manager.CurrentSegment != null && manager.CurrentSegment != died);
+            Assert.Equal(inStartSegment, manager.CurrentSegment.GetComponentsInChildren<ScoreReporter>().Length == 0);
         }
 
         [Theory]

@@ -25,6 +25,7 @@ namespace SnakeVsColors.Runtime.Components.CameraComponents
 
         private IEnumerator ShakeCamera()
         {
+            Shaking = true;
             yield return null;//Wait for Camera to position itself based on the death screen offset.
 
             var original_position = transform.localPosition;
@@ -37,10 +38,11 @@ namespace SnakeVsColors.Runtime.Components.CameraComponents
                 
                 transform.localPosition = new Vector3(x, y, original_position.z);
                 yield return new WaitForSecondsRealtime(ShakeDelay);
-                time -= Time.unscaledDeltaTime;
+                time -= Mathf.Max(ShakeDelay, Time.unscaledDeltaTime);
             }
 
             transform.localPosition = original_position;
+            Shaking = false;
         }
     }
 }

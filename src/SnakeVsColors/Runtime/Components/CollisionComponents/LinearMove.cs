@@ -64,7 +64,7 @@ namespace SnakeVsColors.Runtime.Components.CollisionComponents
         
         private void OnDestroy()
         {
-            Snake.Instance.Died.Remove(HandleSnakeDeath);
+            if (Snake.Instance != null) Snake.Instance.Died.Remove(HandleSnakeDeath);
         }
     }
 }

@@ -88,5 +88,10 @@ namespace SnakeVsColors.Runtime.Components.CollisionComponents
         {
             this.StopAllCoroutines();
         }
+
+        private void OnDestroy()
+        {
+            if (Snake.Instance != null) Snake.Instance.Died.Remove(this.HandleSnakeDeath);
+        }
     }
 }

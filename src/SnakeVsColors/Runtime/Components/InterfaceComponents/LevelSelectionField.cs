@@ -16,7 +16,7 @@ namespace SnakeVsColors.Runtime.Components.InterfaceComponents
         }
         public void UpdateLevel(string input)
         {
-            var level = int.Parse(input) - 1;
+            var level = (int.TryParse(input, out var typed) ? typed : LevelMap.Instance.LevelIndex + 1) - 1;
             const int lastLevel = 39;
             var clampedLevel = level < 0 
                                    ? 0 

@@ -24,6 +24,10 @@ namespace SnakeVsColors.Runtime.Components.InterfaceComponents
             Display.text = ScoreManager.Instance.RunScore.ToString();
             ScoreManager.Instance.RunScoreUpdated += UpdateScore;
         }
+        private void OnDisable()
+        {
+            ScoreManager.Instance.RunScoreUpdated -= UpdateScore;
+        }
         private void UpdateScore(object sender, IntArgs args)
         {
             var rawValue = args.Value.ToString();

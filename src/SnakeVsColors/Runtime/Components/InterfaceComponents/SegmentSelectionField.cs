@@ -18,7 +18,8 @@ namespace SnakeVsColors.Runtime.Components.InterfaceComponents
         }
         public void UpdateSegment(string input)
         {
-            Selected = int.Parse(input);
+            if (int.TryParse(input, out var segment))
+                Selected = segment;
             Field.text = Selected.ToString();
         }
     }

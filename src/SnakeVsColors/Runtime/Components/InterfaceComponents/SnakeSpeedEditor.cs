@@ -1,3 +1,4 @@
+using System.Globalization;
 using SnakeVsColors.Runtime.Data;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,9 +16,9 @@ namespace SnakeVsColors.Runtime.Components.InterfaceComponents
         private void OnEnable()
         {
             var speeds = GameDesign.Instance.SnakeSpeed;
-            SlowInput.text = speeds.Slow.ToString();
-            NormalInput.text = speeds.Normal.ToString();
-            FastInput.text = speeds.Fast.ToString();
+            SlowInput.text = speeds.Slow.ToString(CultureInfo.InvariantCulture);
+            NormalInput.text = speeds.Normal.ToString(CultureInfo.InvariantCulture);
+            FastInput.text = speeds.Fast.ToString(CultureInfo.InvariantCulture);
 
             Time.timeScale = 0;
         }
@@ -27,15 +28,18 @@ namespace SnakeVsColors.Runtime.Components.InterfaceComponents
         }
         public void UpdateSlow(string value)
         {
-            GameDesign.Instance.SnakeSpeed.Slow = float.Parse(value);
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var speed))
+                GameDesign.Instance.SnakeSpeed.Slow = speed;
         }
         public void UpdateNormal(string value)
         {
-            GameDesign.Instance.SnakeSpeed.Normal = float.Parse(value);
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var speed))
+                GameDesign.Instance.SnakeSpeed.Normal = speed;
         }
         public void UpdateFast(string value)
         {
-            GameDesign.Instance.SnakeSpeed.Fast = float.Parse(value);
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var speed))
+                GameDesign.Instance.SnakeSpeed.Fast = speed;
         }
     }
 }

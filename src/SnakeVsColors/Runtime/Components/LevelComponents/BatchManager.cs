@@ -389,6 +389,7 @@ namespace SnakeVsColors.Runtime.Components.LevelComponents
                 
                 // re-instantiate the value from the template
                 current.Target = Instantiate(current.Template);
+                if (i == current_index) CurrentSegment = current.Target;
                 
                 // Move to the new one to initial position
                 current.Target.transform.position = position;
@@ -412,6 +413,7 @@ namespace SnakeVsColors.Runtime.Components.LevelComponents
             // Create a new one
             StartSegment = Instantiate(StartSegmentTemplate);
             CurrentSegment = InitializeSegment(StartSegment);
+            StartSegment.RemoveComponentsInChildren<ScoreReporter>();
             
             // Destroy all segments
             foreach (KeyedSegment keyedSegment in Segments)
