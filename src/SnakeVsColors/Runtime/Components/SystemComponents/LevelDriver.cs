@@ -176,8 +176,8 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
 			Snake.Died.Call(HandlePlayerDeath);
 
 
-			var snakeCam = root.GetComponentInChildren<PullSnake>().Initialize(Snake);
-			SnakeCamera = snakeCam.GetComponentInChildren<Camera>();
+			var pullSnake = root.GetComponentInChildren<PullSnake>().Initialize(Snake);
+			SnakeCamera = pullSnake.GetComponentInChildren<Camera>();
 
 			PerformSnakeDebugOperations(root);
 
@@ -220,16 +220,15 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
 			ScoreManager.Instance.HandleRunEnd();
 			RunStatistics.SaveCurrentRunState();
 
-			const float VerticalOffset = 0.3f;
+			const float ResultDelay = 0.3f;
 
-			var snakeCamera = SnakeCamera;
-			var shake       = snakeCamera.GetComponent<CameraShake>();
+			var shake = SnakeCamera.GetComponent<CameraShake>();
 
-			var snake = SnakeCamera.GetComponentInParent<PullSnake>();
+			var pullSnake = SnakeCamera.GetComponentInParent<PullSnake>();
 			
 			shake.TriggerShake();
-			yield return new WaitForSeconds(snake.AfterDeathDuration);
-			yield return new WaitForSeconds(VerticalOffset);
+			yield return new WaitForSeconds(pullSnake.AfterDeathDuration);
+			yield return new WaitForSeconds(ResultDelay);
 
 			// Re-armed on each death. A watched revive video or a failed one clears it, so no
 			// interstitial follows.
@@ -328,16 +327,16 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
         }
 
 		/// <summary>
-		/// With 20 templates and a requirement of 50, ok is 10, so a revive is offered from
+		/// With 20 templates and a requirement of 50, required is 10, so a revive is offered from
 		/// SegmentIndex 10. The cast truncates: 25% of 10 gives 2.
 		/// </summary>
 		private bool IsReviveThresholdPassedForLevel()
 		{
-			float total = (float)Templates.Count;
-			float current = (float)SegmentIndex;
+			float total = Templates.Count;
+			float current = SegmentIndex;
 			float threshold = 0.01f * psdk.psdkData.reviveBestScorePercentageRequirement;
-            int ok = (int) (total * threshold);
-			return current >= ok;
+            int required = (int) (total * threshold);
+			return current >= required;
 
 		}
 
@@ -477,10 +476,9 @@ namespace SnakeVsColors.Runtime.Components.SystemComponents
 
 			GenerateFiniteLayout.InitializeSegments(this);
 
-			for (int i = 0; (i < SegmentIndex); i++)
+			for (int i = 0; i < SegmentIndex; i++)
 			{
-				var element = Segments[i];
-				element.SetActive(false);
+				Segments[i].SetActive(false);
 			}
 
 			Snake.Revive(Segments[SegmentIndex]);
