@@ -123,13 +123,13 @@ namespace SnakeVsColors.Runtime.Utilities.LevelUtilities
         {
             //Create the indexes
             var indexes = new List<int>();
-            var beforeConsistencyMain = middle.GetRandomIndexList();
-            var sideroomIndexes = middle.GetRandomIndexList();
+            var mainIndexes = middle.GetRandomIndexList();
+            var secondaryIndexes = middle.GetRandomIndexList();
             var middleAmount = LevelDriver.Instance.TargetSegmentCount + SegmentCountModifier() - 2;
 
             for (var i = 0; i < middleAmount; i++)
             {
-                var list = beforeConsistencyMain.Count > 0 ? beforeConsistencyMain : sideroomIndexes;
+                var list = mainIndexes.Count > 0 ? mainIndexes : secondaryIndexes;
                 indexes.Add( list.PopRandom() );
             }
 
@@ -178,14 +178,14 @@ namespace SnakeVsColors.Runtime.Utilities.LevelUtilities
         [Conditional( "UNITY_EDITOR" )]
         private static void SelectPriorityInEditor( LevelDriver driver )
         {
-            if ((!PlayerPrefs.HasKey( "Priority-Sort" )) || (PlayerPrefs.GetInt( "Priority-Sort" ) == 0))
+            if (!PlayerPrefs.HasKey( "Priority-Sort" ) || PlayerPrefs.GetInt( "Priority-Sort" ) == 0)
                 return;
 
             if (driver.Templates.Last().Priority)
             {
-                var priorityIndex = driver.Templates[0];
-                var standardIndex = driver.Templates.Last();
-                driver.Templates = new List<Segment> { priorityIndex, standardIndex };
+                var start = driver.Templates[0];
+                var end = driver.Templates.Last();
+                driver.Templates = new List<Segment> { start, end };
                 return;
             }
 
