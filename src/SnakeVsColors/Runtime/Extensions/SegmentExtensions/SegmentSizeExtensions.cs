@@ -12,7 +12,7 @@ namespace SnakeVsColors.Runtime.Extensions.SegmentExtensions
 		/// </summary>
 		public static List<Segment> CalculateSegmentSize(this List<Segment> list)
 		{
-			for (var i = 0; (i < list.Count); i++)
+			for (var i = 0; i < list.Count; i++)
 			{
 				CalculateSegmentSize(list[i]);
 			}
@@ -28,7 +28,7 @@ namespace SnakeVsColors.Runtime.Extensions.SegmentExtensions
 		{
 			var children = segment.GetComponentsInChildren<Transform>().ToList();
 
-			for (var i = 0; (i < children.Count); i++)
+			for (var i = 0; i < children.Count; i++)
 			{
 				var element = children[i];
 				if (element.name != "SegmentEndMark")

@@ -14,7 +14,7 @@ namespace SnakeVsColors.Runtime.Extensions.TypeElementExtensions
 				return null;
 			}
 
-			for (var i = 0; (i < list.Length); i++)
+			for (var i = 0; i < list.Length; i++)
 			{
 				list[i].Initialize();
 			}

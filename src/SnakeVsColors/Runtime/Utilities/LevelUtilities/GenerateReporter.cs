@@ -29,7 +29,7 @@ namespace SnakeVsColors.Runtime.Utilities.LevelUtilities
             var topCollider = topReporterEntity.AddComponent<BoxCollider2D>();
             topCollider.isTrigger = true;
             topReporterEntity.AddComponent<ScoreReporter>();
-            topReporterEntity.transform.position += new Vector3( 0, ((segment.Size * 0.75f)), 0 );
+            topReporterEntity.transform.position += new Vector3( 0, segment.Size * 0.75f, 0 );
             topReporterEntity.transform.localScale = new Vector3( 100, 2, 1 );
         }
     }
