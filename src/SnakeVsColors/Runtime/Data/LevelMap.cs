@@ -93,9 +93,8 @@ namespace SnakeVsColors.Runtime.Data
 		{
 			var value   = LevelIndex + 1;
 			var suffix  = value >= 10 ? value.ToString() : string.Format("0{0}", value);
-			var name    = string.Format("Level-{0}", suffix);
 
-			return name;
+			return string.Format("Level-{0}", suffix);
 		}
 
 		private void SetHighestLevelReached()

@@ -26,9 +26,8 @@ namespace SnakeVsColors.Runtime.Data
 		{
 			var interval = new Interval(-Range, Range);
 			var offset = interval.GetRandom();
-			var value = Base + offset;
 
-			return value;
+			return Base + offset;
 		}
 	}
 }

@@ -56,9 +56,7 @@ namespace SnakeVsColors.Runtime.Data
 
 		public int GetHighscore()
 		{
-			
-			var value = PlayerPrefs.GetInt(HighscorePrefKey);
-			return value;
+			return PlayerPrefs.GetInt(HighscorePrefKey);
 		}
 
 		/// <summary>

@@ -57,7 +57,7 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
         }
         public static bool GetBool(string name, bool defaultValue = false)
         {
-            return (PlayerPrefs.GetInt(name, defaultValue ? 1 : 0) == 0) ? false : true;
+            return PlayerPrefs.GetInt(name, defaultValue ? 1 : 0) != 0;
         }
 
         public static string GetString(string name, string defaultValue = "")
@@ -80,8 +80,7 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
                 // A non-numeric field or an out-of-range date, such as month 13, throws. The error
                 // is logged and the fallback is returned.
                 var arr = datetime.Select(int.Parse).ToArray();
-                DateTime tempDt = new DateTime(arr[0], arr[1], arr[2], arr[3], arr[4], arr[5]);
-                return tempDt;
+                return new DateTime(arr[0], arr[1], arr[2], arr[3], arr[4], arr[5]);
             }
             catch (Exception ex)
             {

@@ -30,8 +30,7 @@ namespace SnakeVsColors.Runtime.Components.InterfaceComponents
         }
         private void UpdateScore(object sender, IntArgs args)
         {
-            var rawValue = args.Value.ToString();
-            Display.text = rawValue;
+            Display.text = args.Value.ToString();
         }
     }
 }

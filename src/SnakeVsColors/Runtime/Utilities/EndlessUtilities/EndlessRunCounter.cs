@@ -11,14 +11,12 @@ namespace SnakeVsColors.Runtime.Utilities.EndlessUtilities
 
         public static int GetRunCount()
         {
-            var count = PlayerPrefs.GetInt(RunKey);
-            return count;
+            return PlayerPrefs.GetInt(RunKey);
         }
 
         public static int GetNewCount()
         {
-            var count = PlayerPrefs.GetInt(NewKey);
-            return count;
+            return PlayerPrefs.GetInt(NewKey);
         }
 
         public static void IncrementNewCount()
