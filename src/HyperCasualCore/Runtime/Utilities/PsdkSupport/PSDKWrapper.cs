@@ -618,12 +618,11 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
         {
             // Shows whole minutes, truncated. For example, 125 seconds gives "2". The counter
             // stops at gameTimeMaxMinutes * 60 seconds, so the largest value is "300", which is
-            // reported as "300+" to mark the cap. This literal has to follow gameTimeMaxMinutes if
-            // that field changes.
-            string gameTimeText = ((gameTimeSeconds / 60)).ToString();//in minutes
-            if(gameTimeText == "300")
+            // reported as "300+" to mark the cap.
+            string gameTimeText = (gameTimeSeconds / 60).ToString();//in minutes
+            if(gameTimeText == gameTimeMaxMinutes.ToString())
             {
-                gameTimeText = "300+";
+                gameTimeText = gameTimeMaxMinutes + "+";
             }
             return gameTimeText;
         }
@@ -921,17 +920,17 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
 
         public void ShowBanner()
         {
-            var fiRuns = TTPlayerPrefs.GetInt("RunFails", 0);
+            var runFails = TTPlayerPrefs.GetInt("RunFails", 0);
 
             // No banner until the stored RunFails count reaches 5.
-            if(fiRuns < 5){//show only from the 5th fail and forward
+            if(runFails < 5){//show only from the 5th fail and forward
                 return;
             }
             
             // Show is called only when a banner service was cached in OnPsdkReady. The result is
             // used for logging only.
-            bool slow = (bannerService != null) && psdkMgr.GetBannersService().Show();
-            Debug.Log("PsdkWrapper ShowBanner result="+slow);
+            bool shown = (bannerService != null) && psdkMgr.GetBannersService().Show();
+            Debug.Log("PsdkWrapper ShowBanner result="+shown);
         }
 
         public void HideBanner()
@@ -1332,7 +1331,7 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
         {
             // The game's item id is mapped to the store id through psdkData before the service is
             // asked.
-            return (billingService != null) ? billingService.IsNoAdsItem(psdkData.GetInappStoreId(itemId)) : false;
+            return (billingService != null && billingService.IsNoAdsItem(psdkData.GetInappStoreId(itemId)));
         }
 
         public static event Action<bool> onSocialAuthenticate = delegate { };
