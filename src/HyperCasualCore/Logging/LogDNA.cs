@@ -5,15 +5,10 @@ namespace HyperCasualCore.Logging
 {
     public static class LogDNA
     {
-        // Sent as PSDKWrapper sends its own DDNA events: target 4 of the SDK's analytics.
+        // Sent the way PSDKWrapper sends its own DDNA events.
         public static void Send(string eventName, Dictionary<string, object> data)
         {
-            var analytics = PSDKWrapper.Instance.analyticsService;
-
-            if (analytics != null)
-            {
-                analytics.LogEvent(4, eventName, data);
-            }
+            PSDKWrapper.Instance.LogDDNAEvent(eventName, data);
         }
     }
 }

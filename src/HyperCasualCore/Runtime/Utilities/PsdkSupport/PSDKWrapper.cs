@@ -1343,7 +1343,7 @@ namespace HyperCasualCore.Runtime.Utilities.PsdkSupport
 
         #region PSDK specific events
 
-        private void LogDDNAEvent(string event_name, Dictionary<string, object> event_data)
+        public void LogDDNAEvent(string event_name, Dictionary<string, object> event_data)
         {
             if (analyticsService != null)
             {
